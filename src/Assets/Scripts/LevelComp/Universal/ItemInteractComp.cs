@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.Events;
+
+public class ItemInteractComp : MonoBehaviour
+{
+
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum ModifyMode { Add, Remove }
