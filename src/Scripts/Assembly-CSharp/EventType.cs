@@ -93,7 +93,7 @@ public class ChangeItemEvent : EventType
             CoreM.audioEngine.PlaySystemSound("item_r");
             CoreM.keyItemInv.RemoveItem(itemId);
         }
-        else if (this.modifyMode == ModifyMode.Give)
+        else if (this.modifyMode == ModifyMode.Add)
         {
             CoreM.audioEngine.PlaySystemSound("item_a");
             CoreM.keyItemInv.AddItem(itemId);

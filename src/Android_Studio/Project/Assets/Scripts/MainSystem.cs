@@ -186,7 +186,7 @@ public class MainSystem : MonoBehaviour
     {
         if(PlayerPrefs.HasKey("SAVED"))
         {
-            LoadScene("CoreGame");
+            LoadScene("GameCore");
         } else
         {
             LoadScene("IntroScene");

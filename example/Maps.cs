@@ -1,0 +1,117 @@
+// The example's two map scenes, each a Room loaded into GameCore: Map1 (people, an item, a Reddling,
+// things to punch) and Map2 (the puzzles). Blank placeholder art throughout.
+using Cinemachine;
+using UnityEngine;
+using static Build;
+
+public static class Maps
+{
+    static Room NewRoom(string name, string music)
+    {
+        GameObject g = Obj(name);
+        Room room = g.Add<Room>(r =>
+        {
+            r.width = 30;
+            r.height = 22;
+            r.padX = 1;
+            r.padY = 1;
+            r.roomMusic = music == null ? null : Clip(music, 60f);
+        });
+        GameObject cam = Obj("RoomCamera", 0, 0, g.transform);
+        cam.Add<CinemachineVirtualCamera>();
+        cam.Add<CinemachineConfiner>();
+        Obj("CameraBounds", 0, 0, g.transform).Add<PolygonCollider2D>(p => p.isTrigger = true);
+        return room;
+    }
+
+    static LocalBook Book(string name, Transform parent, params (GameObject page, bool a)[] pages)
+    {
+        LocalBook book = Obj(name, 0, 0, parent).Add<LocalBook>();
+        foreach ((GameObject page, bool a) in pages)
+            book.topDownOrderList.Add(new SinglePage { connectGameObject = page, simpleSwitchBoard = new BookLogical { boolean_A = a } });
+        return book;
+    }
+
+    public static void Map1()
+    {
+        Room room = NewRoom("Map1", "Meadow Theme");
+        room.eastExit = "Map2";
+        Transform t = room.transform;
+        Wire(room.onEnterRoom, room.UpdateLighting);
+        Obj("Lamp", 3, 3, t, tag: "customlight").Add<SpriteRenderer>(r => r.sprite = Blank("lamp", 4));
+        Obj("Shade", -3, 3, t, tag: "customambient").Add<SpriteRenderer>(r => r.sprite = Blank("shade", 4));
+
+        Interactable("Villager", 2, -2, t).Add<TextBoxComp>(c =>
+        {
+            c.msgPk.displayName = "Villager";
+            c.msgPk.message = "Welcome! The damn puzzles are east of here.";
+        });
+
+        Interactable("Signpost", 0, 0, t).Add<MultiTextBox>(c =>
+        {
+            c.messages.Add("East: the puzzle room.");
+            c.messages.Add("Mind the Reddling.");
+        });
+
+        GameObject elder = Interactable("Elder", -2, -2, t);
+        elder.Add<TreeDialogue>(d =>
+        {
+            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Who are you?", replySource = Source("WhoReply", elder.transform, Say("I am the elder of this meadow.", "Elder")) });
+            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Any advice?", replySource = Source("AdviceReply", elder.transform, Say("Push the worm into its hole.", "Elder")) });
+            d.dialogueOptions.closedSource = Source("Farewell", elder.transform, Say("Farewell, then.", "Elder"));
+        });
+
+        GameObject taken = Obj("KeyTaken", 0, -4, t);
+        GameObject key = Interactable("RustyKey", 0, -4, t);
+        LocalBook chest = Book("KeyChest", t, (key, false), (taken, true));
+        key.Add<ChangeKeyItems>(c => { c.keyItemToChange = Scenes.Items["RustyKey"]; c.promptTextMessage = true; c.modifyMode = ModifyMode.Add; });
+        key.Add<ChangeLogic>(c => { c.booleanChange = "a"; c.value = true; c.localBook = chest; });
+
+        GameObject flowers = Obj("Flowers", 6, -6, t, tag: "OnPlayerTouch");
+        flowers.Add<BoxCollider2D>(b => b.isTrigger = true);
+        flowers.Add<OnPlayerTouch>();
+        flowers.Add<TextBoxComp>(c => c.msgPk.message = "You step on the flowers.");
+
+        GameObject reddling = Obj("Reddling", 10, 6, t);
+        reddling.Add<Rigidbody2D>();
+        reddling.Add<BoxCollider2D>(b => b.size = new Vector2(0.8f, 0.8f));
+        reddling.Add<Reddling_1>(r =>
+        {
+            r.moveSpeed = 0.5f;
+            r.mainRenderer = reddling.Add<SpriteRenderer>();
+            r.atlasSource = Scenes.Characters;
+            r.animationPrefix = "reddling";
+            r.walkFps = 0.2f;
+            r.stunWait = 1f;
+        });
+
+        GameObject crate = Obj("Crate", -6, 2, t);
+        crate.Add<SpriteRenderer>(r => r.sprite = Blank("crate"));
+        crate.Add<Rigidbody2D>(b => b.drag = 8f);
+        crate.Add<BoxCollider2D>();
+        PushFromPlayer push = crate.Add<PushFromPlayer>();
+        crate.Add<OnHitWithHand>(h => { h.soundClip = "punch"; Wire(h.onHitWithHand, push.ApplyPush); });
+
+        GameObject bush = Obj("Bush", -6, -2, t);
+        bush.Add<BoxCollider2D>(b => b.isTrigger = true);
+        bush.Add<OnHitWithHand>(h => h.soundClip = "rustle");
+        bush.Add<TextBoxComp>(c => c.msgPk.message = "The bush rustles.");
+    }
+
+    public static void Map2()
+    {
+        Room room = NewRoom("Map2", "Puzzle Theme");
+        room.westExit = "Map1";
+        Transform t = room.transform;
+
+        GameObject worm = Obj("WormPuzzle", -10, 0, t);
+        LocalBook record = Book("WormRecord", t);
+        worm.Add<WormPuzzleBrain>(w =>
+        {
+            w.puzzleIndex = 1;
+            w.clearRecordBook = record;
+            w.onClearSource = Source("WormCleared", worm.transform, Say("The worm is home!"));
+            Wire(room.onEnterRoom, w.LoadPuzzleStart);
+        });
+    }
+}
