@@ -71,8 +71,8 @@ public static class Build
         return g;
     }
 
-    public static Action<GameObject> Say(string message, string who = "") =>
-        g => g.Add<TextBoxComp>(t => { t.msgPk.message = message; t.msgPk.displayName = who; });
+    public static Action<GameObject> Say(string message, string who = "", MessagePkg.TextAlignment align = MessagePkg.TextAlignment.Left) =>
+        g => g.Add<TextBoxComp>(t => { t.msgPk.message = message; t.msgPk.displayName = who; t.msgPk.nameAlignment = align; });
 
     public static Action<GameObject> Call(UnityAction call) =>
         g => g.Add<CallEvent>(c => Wire(c.onEventCall, call));

@@ -6,15 +6,15 @@ using static Build;
 
 public static class Maps
 {
-    static Room NewRoom(string name, string music)
+    static Room NewRoom(string name, string music, int pad)
     {
         GameObject g = Obj(name);
         Room room = g.Add<Room>(r =>
         {
             r.width = 30;
             r.height = 22;
-            r.padX = 1;
-            r.padY = 1;
+            r.padX = pad;
+            r.padY = pad;
             r.roomMusic = music == null ? null : Clip(music, 60f);
         });
         GameObject cam = Obj("RoomCamera", 0, 0, g.transform);
@@ -34,7 +34,7 @@ public static class Maps
 
     public static void Map1()
     {
-        Room room = NewRoom("Map1", "Meadow Theme");
+        Room room = NewRoom("Map1", "Meadow Theme", 1);
         room.eastExit = "Map2";
         Transform t = room.transform;
         Wire(room.onEnterRoom, room.UpdateLighting);
@@ -56,8 +56,8 @@ public static class Maps
         GameObject elder = Interactable("Elder", -2, -2, t);
         elder.Add<TreeDialogue>(d =>
         {
-            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Who are you?", replySource = Source("WhoReply", elder.transform, Say("I am the elder of this meadow.", "Elder")) });
-            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Any advice?", replySource = Source("AdviceReply", elder.transform, Say("Push the worm into its hole.", "Elder")) });
+            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Who are you?", replySource = Source("WhoReply", elder.transform, Say("I am the elder of this meadow.", "Elder", MessagePkg.TextAlignment.Right)) });
+            d.dialogueOptions.treeNodes.Add(new TreeNode { option = "Any advice?", replySource = Source("AdviceReply", elder.transform, Say("Push the worm into its hole.", "Elder", MessagePkg.TextAlignment.Center)) });
             d.dialogueOptions.closedSource = Source("Farewell", elder.transform, Say("Farewell, then.", "Elder"));
         });
 
@@ -92,6 +92,11 @@ public static class Maps
         PushFromPlayer push = crate.Add<PushFromPlayer>();
         crate.Add<OnHitWithHand>(h => { h.soundClip = "punch"; Wire(h.onHitWithHand, push.ApplyPush); });
 
+        GameObject tree = Obj("AppleTree", 6, 2, t);
+        tree.Add<BoxCollider2D>(b => b.isTrigger = true);
+        tree.Add<OnHitWithHand>();
+        tree.Add<SpawnItem>(i => { i.item = Scenes.Items["Apple"]; i.position = new Vector3(0, -1.5f, 0); });
+
         GameObject bush = Obj("Bush", -6, -2, t);
         bush.Add<BoxCollider2D>(b => b.isTrigger = true);
         bush.Add<OnHitWithHand>(h => h.soundClip = "rustle");
@@ -100,7 +105,7 @@ public static class Maps
 
     public static void Map2()
     {
-        Room room = NewRoom("Map2", "Puzzle Theme");
+        Room room = NewRoom("Map2", "Puzzle Theme", 2);
         room.westExit = "Map1";
         Transform t = room.transform;
 
@@ -113,5 +118,24 @@ public static class Maps
             w.onClearSource = Source("WormCleared", worm.transform, Say("The worm is home!"));
             Wire(room.onEnterRoom, w.LoadPuzzleStart);
         });
+
+        Obj("Door", 0, 7.5f, t).Add<ChangeMap>(d => { d.destinationMap = "Map1"; d.position = new Vector3(0, 6, 0); });
+
+        GameObject warp = Obj("Warp", 8, -6, t);
+        warp.Add<BoxCollider2D>(b => b.isTrigger = true);
+        TeleportPlayer toExit = warp.Add<TeleportPlayer>(p => p.newLocation = Obj("WarpExit", -6, -7, t).transform);
+        warp.Add<OnTrigger>(o => { o.tagOnly = "Player"; Wire(o.onTriggerEnter, toExit.TeleportToLocation); });
+
+        GameObject stone = Interactable("SteppingStone", 4, -8, t);
+        LocalTeleportPlayer hop = stone.Add<LocalTeleportPlayer>(l => l.newLocation = new Vector3(0, -2, 0));
+        stone.Add<CallEvent>(c => Wire(c.onEventCall, hop.TeleportToLocation));
+
+        GameObject wisp = Obj("Wisp", 10, 6, t);
+        wisp.Add<SpriteRenderer>(r => r.sprite = Blank("wisp"));
+        TeleportToPlayer come = wisp.Add<TeleportToPlayer>();
+        TeleportTo back = wisp.Add<TeleportTo>(b => b.newLocation = Obj("Perch", 10, 6, t).transform);
+        AlarmTimer later = wisp.Add<AlarmTimer>(a => { a.time = 2f; Wire(a.eventC, back.TeleportToLocation); });
+        GameObject bell = Interactable("Bell", 12, 4, t);
+        bell.Add<CallEvent>(c => { Wire(c.onEventCall, come.TeleportToLocation); Wire(c.onEventCall, later.SetAlarm); });
     }
 }

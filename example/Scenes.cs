@@ -93,7 +93,7 @@ public static class Scenes
         {
             r.roomdb = ScriptableObject.CreateInstance<RoomDb>();
             r.roomdb.rooms.Add(DbRoomContainer.GetNewRoom("Map1", 1, 1));
-            r.roomdb.rooms.Add(DbRoomContainer.GetNewRoom("Map2", 1, 1));
+            r.roomdb.rooms.Add(DbRoomContainer.GetNewRoom("Map2", 2, 2));
         });
         GameObject lighting = Obj("Lighting");
         Lighting light = lighting.Add<Lighting>(l =>

@@ -73,6 +73,22 @@ public abstract class GameTest : IDisposable
         Frames(2);
     }
 
+    /// <summary>Presses each key for one frame, each followed by two frames with nothing held (an event starts a frame after it is made).</summary>
+    protected static void Press(params string[] keys)
+    {
+        foreach (string key in keys) Keys(key, "", "");
+    }
+
+    /// <summary>Presses Z until no message is shown and the event bus is idle.</summary>
+    protected static void Dismiss()
+    {
+        for (int i = 0; i < 40 && (CoreM.messageControl.textbox.gameObject.activeSelf || CoreM.eventBus.coreEventBus.isRunningEvent); i++)
+        {
+            if (CoreM.messageControl.textbox.gameObject.activeSelf) Press("Z");
+            else Frames(5);
+        }
+    }
+
     protected static void Hold(string key, int frames)
     {
         for (int i = 0; i < frames; i++) Keys(key);

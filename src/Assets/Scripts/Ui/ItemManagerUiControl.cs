@@ -80,16 +80,18 @@ public class ItemManagerUiControl : MenuUI
 
     public void UseItem()
     {
+        ItemScriptable item = items[currentIndex].itemScriptable;
         CoreM.uiHudControl.CloseUi();
-        inventory.RemoveAmount(inventory.itemPicked, 1);
-        EventCreator.CreateTextEvent("Used " + items[currentIndex].itemScriptable.displayName, "###");
+        inventory.RemoveAmount(item, 1);
+        EventCreator.CreateTextEvent("Used " + item.displayName, "###");
     }
 
     public void DropItem()
     {
+        ItemScriptable item = items[currentIndex].itemScriptable;
         CoreM.uiHudControl.CloseUi();
-        inventory.RemoveAmount(inventory.itemPicked, 1);
-        EventCreator.CreateTextEvent("Dropped " + items[currentIndex].itemScriptable.displayName, "###");
+        inventory.RemoveAmount(item, 1);
+        EventCreator.CreateTextEvent("Dropped " + item.displayName, "###");
     }
 
     public override void UpdateInput()
