@@ -103,6 +103,48 @@ public static class Maps
         bush.Add<TextBoxComp>(c => c.msgPk.message = "The bush rustles.");
     }
 
+    static LocalBook Button(string name, float x, Transform parent)
+    {
+        GameObject g = Obj(name, x, -6, parent);
+        GameObject press = Interactable(name + "Press", 0, 0, g.transform);
+        GameObject idle = Obj(name + "Idle", 0, 0, g.transform);
+        idle.Add<SpriteRenderer>(r => r.sprite = Blank("button"));
+        LocalBook book = g.Add<LocalBook>(b => b.boolean_A = true);
+        book.topDownOrderList.Add(new SinglePage { connectGameObject = press, simpleSwitchBoard = new BookLogical() });
+        book.topDownOrderList.Add(new SinglePage { connectGameObject = idle, simpleSwitchBoard = new BookLogical { boolean_A = true } });
+        return book;
+    }
+
+    static void ColorPuzzle(Transform t)
+    {
+        GameObject g = Obj("ColorPuzzle", 0, -3, t);
+        RightColorPuzzle puzzle = g.Add<RightColorPuzzle>(p =>
+        {
+            p.displayBox = Obj("ColorDisplay", 0, 0, g.transform).Add<SpriteRenderer>();
+            p.zoomCamera = Obj("ColorCamera", 0, -4, t).Add<CinemachineVirtualCamera>(c => c.m_Priority = 0);
+            p.greenSprite = Blank("green");
+            p.yellowSprite = Blank("yellow");
+            p.blueSprite = Blank("blue");
+            p.redSprite = Blank("red");
+            p.waitForInputSprite = Blank("waiting");
+            p.correctSprite = Blank("correct");
+            p.wrongrSprite = Blank("wrong");
+            p.emptySprite = Blank("empty");
+            p.greenButton = Button("GreenButton", -3, t);
+            p.yellowButton = Button("YellowButton", -1, t);
+            p.blueButton = Button("BlueButton", 1, t);
+            p.redButton = Button("RedButton", 3, t);
+            p.firstPartClearedSource = Source("ColorRoundCleared", g.transform, Say("One more round."));
+            p.puzzleClearedSource = Source("ColorCleared", g.transform, Say("The colours are right!"));
+            p.onPuzzleFailSource = Source("ColorFailed", g.transform, Say("Wrong colour!"));
+        });
+        Wire(puzzle.greenButton.transform.GetChild(0).gameObject.Add<CallEvent>().onEventCall, puzzle.GreenButtonPressed);
+        Wire(puzzle.yellowButton.transform.GetChild(0).gameObject.Add<CallEvent>().onEventCall, puzzle.YellowButtonPressed);
+        Wire(puzzle.blueButton.transform.GetChild(0).gameObject.Add<CallEvent>().onEventCall, puzzle.BlueButtonPressed);
+        Wire(puzzle.redButton.transform.GetChild(0).gameObject.Add<CallEvent>().onEventCall, puzzle.RedButtonPressed);
+        Interactable("ColorSwitch", 0, -8, t).Add<CallEvent>(c => Wire(c.onEventCall, puzzle.StartPuzzle));
+    }
+
     public static void Map2()
     {
         Room room = NewRoom("Map2", "Puzzle Theme", 2);
@@ -118,6 +160,30 @@ public static class Maps
             w.onClearSource = Source("WormCleared", worm.transform, Say("The worm is home!"));
             Wire(room.onEnterRoom, w.LoadPuzzleStart);
         });
+
+        GameObject laser = Obj("LaserPuzzle", 4, 0, t);
+        laser.Add<LaserPuzzleBrain>(l =>
+        {
+            l.puzzleIndex = 4;
+            l.startDirection = 0;
+            l.clearRecordBook = Book("LaserRecord", t);
+            l.puzzleSolutionParent = Obj("LaserPath", 0, 0, laser.transform).transform;
+            l.preclearSource = Source("LaserPreclear", laser.transform, g => g.Add<PlaySoundComp>(p => p.playSoundEvent.soundToPlay = "success"));
+            l.onClearSource = Source("LaserCleared", laser.transform, Say("The lamp is lit!"));
+            l.virtualCam = Obj("LaserCamera", 5, 2, t).Add<CinemachineVirtualCamera>(c => c.m_Priority = 0);
+            l.horizontalLine = Blank("horizontal");
+            l.verticalLine = Blank("vertical");
+            l.lit_leftdown = Blank("lit_leftdown");
+            l.lit_leftup = Blank("lit_leftup");
+            l.lit_rightdown = Blank("lit_rightdown");
+            l.lit_rightup = Blank("lit_rightup");
+            l.lit_mirror = Blank("lit_mirror");
+            l.lit_lamp = Blank("lit_lamp");
+            Wire(room.onEnterRoom, l.LoadPuzzleStart);
+        });
+        Interactable("LaserSwitch", 9, 0, t).Add<CallEvent>(c => Wire(c.onEventCall, laser.GetComponent<LaserPuzzleBrain>().CheckIfCleared));
+
+        ColorPuzzle(t);
 
         Obj("Door", 0, 7.5f, t).Add<ChangeMap>(d => { d.destinationMap = "Map1"; d.position = new Vector3(0, 6, 0); });
 

@@ -82,11 +82,25 @@ public abstract class GameTest : IDisposable
     /// <summary>Presses Z until no message is shown and the event bus is idle.</summary>
     protected static void Dismiss()
     {
-        for (int i = 0; i < 40 && (CoreM.messageControl.textbox.gameObject.activeSelf || CoreM.eventBus.coreEventBus.isRunningEvent); i++)
+        for (int i = 0; i < 150 && (CoreM.messageControl.textbox.gameObject.activeSelf || CoreM.eventBus.coreEventBus.isRunningEvent); i++)
         {
             if (CoreM.messageControl.textbox.gameObject.activeSelf) Press("Z");
             else Frames(5);
         }
+    }
+
+    protected static void WalkUntilMapIs(string key, string map)
+    {
+        for (int i = 0; i < 400 && LoadedMap != map; i++) Keys(key);
+        Frames(60);
+        Assert.Equal(map, LoadedMap);
+    }
+
+    /// <summary>A new game, walked east into map 2 (the puzzle room).</summary>
+    protected void EnterMap2()
+    {
+        NewGame();
+        WalkUntilMapIs("RightArrow", "Map2");
     }
 
     protected static void Hold(string key, int frames)

@@ -5,13 +5,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    static void WalkUntilMapIs(string key, string map)
-    {
-        for (int i = 0; i < 400 && LoadedMap != map; i++) Keys(key);
-        Frames(60);
-        Assert.Equal(map, LoadedMap);
-    }
-
     [Fact]
     public void ArrowsWalkTurnAndAnimate()
     {
@@ -225,7 +218,7 @@ public class PlayTests : GameTest
         Dismiss();
 
         Press("C", "Z", "Z", "Z");
-        Assert.Equal(1, CoreM.keyItemInv.inventory.items.Count);
+        Assert.Single(CoreM.keyItemInv.inventory.items);
         Press("DownArrow", "Z");
         Frames(60);
         Assert.Contains("Dropped Rusty Key", Shown("MessageBoxText"));
