@@ -97,6 +97,8 @@ public static class Maps
         tree.Add<OnHitWithHand>();
         tree.Add<SpawnItem>(i => { i.item = Scenes.Items["Apple"]; i.position = new Vector3(0, -1.5f, 0); });
 
+        Scripting.Add(t);
+
         GameObject bush = Obj("Bush", -6, -2, t);
         bush.Add<BoxCollider2D>(b => b.isTrigger = true);
         bush.Add<OnHitWithHand>(h => h.soundClip = "rustle");
