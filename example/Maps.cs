@@ -1,5 +1,5 @@
 // The example's two map scenes, each a Room loaded into GameCore: Map1 (people, an item, a Reddling,
-// things to punch) and Map2 (the puzzles). Blank placeholder art throughout.
+// things to punch, the scripted corner) and Map2 (the puzzles and the stage). Blank placeholder art.
 using Cinemachine;
 using UnityEngine;
 using static Build;
@@ -20,7 +20,7 @@ public static class Maps
         GameObject cam = Obj("RoomCamera", 0, 0, g.transform);
         cam.Add<CinemachineVirtualCamera>();
         cam.Add<CinemachineConfiner>();
-        Obj("CameraBounds", 0, 0, g.transform).Add<PolygonCollider2D>(p => p.isTrigger = true);
+        Obj("CameraBounds", 0, 0, g.transform, layer: "Ignore Raycast").Add<PolygonCollider2D>(p => p.isTrigger = true);
         return room;
     }
 
@@ -186,6 +186,7 @@ public static class Maps
         Interactable("LaserSwitch", 9, 0, t).Add<CallEvent>(c => Wire(c.onEventCall, laser.GetComponent<LaserPuzzleBrain>().CheckIfCleared));
 
         ColorPuzzle(t);
+        Stage.Add(t);
 
         Obj("Door", 0, 7.5f, t).Add<ChangeMap>(d => { d.destinationMap = "Map1"; d.position = new Vector3(0, 6, 0); });
 

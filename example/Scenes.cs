@@ -1,5 +1,5 @@
 // The example's scenes, built in code as Unity would load them, with blank placeholder art:
-// Preloader, Titlescreen and GameCore here, the maps in Maps.cs; the Resources the scripts load.
+// Preloader, Titlescreen, GameCore, IntroScene and Outro here, the maps in Maps.cs; the Resources.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -33,6 +33,21 @@ public static class Scenes
         Engine.RegisterScene("GameCore", GameCore);
         Engine.RegisterScene("Map1", Maps.Map1);
         Engine.RegisterScene("Map2", Maps.Map2);
+        Engine.RegisterScene("IntroScene", () => TypeWriter("Intro", "GameCore", "Long ago, a worm lost its way.", "Only you can bring it home."));
+        Engine.RegisterScene("Outro", () => TypeWriter("Outro", "Titlescreen", "The worm is home at last.", "Thank you for playing."));
+    }
+
+    static void TypeWriter(string name, string next, params string[] lines)
+    {
+        GameObject g = Obj(name);
+        Util util = g.Add<Util>();
+        g.Add<TextTypeWriter>(t =>
+        {
+            t.textBox = Text<TextMeshPro>(name + "Text", g.transform);
+            t.messages.AddRange(lines);
+            t.delay = 0.03f;
+            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(t.onDone, util.LoadScene, next);
+        });
     }
 
     static void Item(string name, string display, string description, bool usable, bool droppable)
@@ -56,7 +71,7 @@ public static class Scenes
             a.musicPlayer = Obj("Music", 0, 0, g.transform).Add<AudioSource>();
             a.clipPlayer = Obj("Clips", 0, 0, g.transform).Add<AudioSource>();
             a.systemSoundBank = Bank("optionscroll", "optionselect", "optioncancel", "item_a", "item_r", "hit", "area_c", "click", "load", "save");
-            a.coreSoundBank = Bank("laser", "success", "click", "punch", "rustle");
+            a.coreSoundBank = Bank("laser", "success", "click", "punch", "rustle", "chime");
         });
     }
 
@@ -77,6 +92,16 @@ public static class Scenes
         GameObject cam = Obj("Main Camera", tag: "MainCamera");
         cam.Add<Camera>();
         cam.Add<PixelPerfectCamera>();
+        cam.Add<FinalComposite>(f => { f.bloomShader = Shader.Find("Bloom"); f.finalComp = new Material(Shader.Find("FinalComposite")); f.iterations = 3; });
+        Obj("Vignette").Add<AttachedToCamera>();
+        Obj("TouchControls").Add<PlatformSpecificSpawner>(p =>
+        {
+            p.spawnOnStart = true;
+            p.desktop32 = Engine.Asset(() => Obj("Layout_3_2"));
+            p.mobile169 = Engine.Asset(() => Obj("Layout_16_9"));
+            p.mobile43 = Engine.Asset(() => Obj("Layout_4_3"));
+            p.mobileiosx = Engine.Asset(() => Obj("Layout_iPhoneX"));
+        });
         Camera loading = Obj("Loading Camera").Add<Camera>();
         Text<TextMeshProUGUI>("Loading", loading.transform, "Loading...");
 

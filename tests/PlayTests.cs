@@ -204,6 +204,7 @@ public class PlayTests : GameTest
         StandAt(5.5f, -1.4f, TopDownMovement.Facing.Right);
         Press("Z");
         Dismiss();
+        Assert.Null(Named("PickupItem(Clone)"));
 
         Press("C", "Z");
         Assert.StartsWith("01.<color=yellow>Rusty Key</color>", Shown("ItemList"));
