@@ -16,7 +16,6 @@ namespace UnityEngine
         internal sealed class SceneData
         {
             public string name;
-            public bool loaded = true;
         }
 
         sealed class CoroutineRun
@@ -275,10 +274,6 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) =>
             invokes.Add(new InvokeRun { owner = owner, method = method, due = Time + delay });
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == (object)owner && i.method == method);
 
         // ---- scenes ----
 
@@ -306,7 +301,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.Where(g => !g.destroyed && g.transform.parent_ == null && g.ownScene == scene).ToList())
                 DestroyNow(g);
-            scene.loaded = false;
             scenes.Remove(scene);
         }
 
@@ -445,7 +439,6 @@ namespace UnityEngine
         internal bool done;
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -454,7 +447,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine.Events
         internal List<PersistentCall> persistent = new List<PersistentCall>();
 
         public int GetPersistentEventCount() => persistent.Count;
-        public Object GetPersistentTarget(int index) => persistent[index].target as Object;
-        public string GetPersistentMethodName(int index) => persistent[index].method.Name;
 
         internal void AddPersistent(Delegate call, object[] args) =>
             persistent.Add(new PersistentCall { target = call.Target, method = call.Method, args = args });
@@ -57,8 +55,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
@@ -77,6 +73,5 @@ namespace UnityEditor.Events
     {
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.AddPersistent(call, new object[0]);
         public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument) => unityEvent.AddPersistent(call, new object[] { argument });
-        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument) => unityEvent.AddPersistent(call, new object[] { argument });
     }
 }

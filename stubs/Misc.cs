@@ -25,16 +25,12 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key) && !Engine.previousKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !Engine.keys.Contains(key) && Engine.previousKeys.Contains(key);
     }
 
     public static class Time
     {
         public static float deltaTime => Engine.FrameTime;
         public static float fixedDeltaTime => Engine.FrameTime;
-        public static float time => Engine.Time;
-        public static int frameCount => Engine.FrameCount;
-        public static float timeScale = 1f;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -65,7 +61,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object => Engine.LoadResource(path) as T;
-        public static Object Load(string path) => Engine.LoadResource(path);
     }
 
     public static class PlayerPrefs
@@ -97,16 +92,12 @@ namespace UnityEngine
         internal static void Forget() { loadedFrom = null; values = new Dictionary<string, JsonElement>(); }
         public static bool HasKey(string key) => Values().ContainsKey(key);
         public static void DeleteKey(string key) { if (Values().Remove(key)) Save(); }
-        public static void DeleteAll() { Values().Clear(); Save(); }
         public static void SetString(string key, string value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetInt(string key, int value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") =>
             Values().TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values().TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Values().TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) ? i : defaultValue;
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -177,14 +168,12 @@ namespace UnityEngine.SceneManagement
         readonly Engine.SceneData data;
         internal Scene(Engine.SceneData data) { this.data = data; }
         public string name => data?.name;
-        public bool isLoaded => data != null && data.loaded;
     }
 
     public static class SceneManager
     {
         public static int sceneCount => Engine.scenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Engine.scenes[index]);
-        public static Scene GetActiveScene() => new Scene(Engine.scenes.FirstOrDefault());
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 

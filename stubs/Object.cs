@@ -32,7 +32,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, null, null, parent);
@@ -71,7 +70,6 @@ namespace UnityEngine
         public bool activeInHierarchy => activeSelf_ && !destroyed && (transform.parent_ == null || transform.parent_.gameObject.activeInHierarchy);
         public SceneManagement.Scene scene => new SceneManagement.Scene(Root().ownScene);
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             name_ = name;
@@ -145,7 +143,6 @@ namespace UnityEngine
     {
         internal bool enabled_ = true;
         public bool enabled { get => enabled_; set => Engine.SetEnabled(this, value); }
-        public bool isActiveAndEnabled => enabled_ && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -153,16 +150,10 @@ namespace UnityEngine
         internal bool awoken, started, onEnableCalled, heldForScene;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parent_;
         internal readonly List<Transform> children = new List<Transform>();
@@ -185,10 +176,7 @@ namespace UnityEngine
         }
         public Transform parent { get => parent_; set => SetParent(value); }
         public int childCount => children.Count;
-        public Transform root => parent_ == null ? this : parent_.root;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string childName) => children.FirstOrDefault(c => c.go.name == childName);
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -19,7 +19,6 @@ namespace Cinemachine
     {
         public int m_Priority = 10;
         public Transform Follow { get; set; }
-        public Transform LookAt { get; set; }
     }
 
     public class CinemachineConfiner : Behaviour
@@ -47,7 +46,6 @@ namespace InControl
         public InputControl Action1 { get; } = new InputControl();
         public InputControl Action2 { get; } = new InputControl();
         public InputControl Action3 { get; } = new InputControl();
-        public InputControl Action4 { get; } = new InputControl();
     }
 
     public static class InputManager

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : names.IndexOf(name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : string.Empty;
         public static int GetMask(params string[] layers) => layers.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
         internal static void Add(string name) { if (!names.Contains(name)) names.Add(name); }
         internal static void Reset() => names = new List<string>(builtIn);
@@ -43,10 +42,6 @@ namespace UnityEngine
     {
         internal ContactPoint2D contact;
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public int contactCount => 1;
         public ContactPoint2D GetContact(int index) => contact;
         public int GetContacts(ContactPoint2D[] contacts)
         {
@@ -73,10 +68,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         internal abstract IEnumerable<Box> Boxes();
-        public bool OverlapPoint(Vector2 point) => Boxes().Any(b => point.x >= b.minX && point.x <= b.maxX && point.y >= b.minY && point.y <= b.maxY);
-        public int OverlapCollider(ContactFilter2D filter, Collider2D[] results) => Physics2D.OverlapCollider(this, filter, results);
     }
 
     public class BoxCollider2D : Collider2D
@@ -114,8 +106,6 @@ namespace UnityEngine
         internal Vector2? moveTarget;
         public Vector2 velocity;
         public float drag;
-        public float mass = 1f;
-        public bool isKinematic;
         public Vector2 position
         {
             get => transform.position;
@@ -123,7 +113,7 @@ namespace UnityEngine
         }
         public void MovePosition(Vector2 target) => moveTarget = target;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
     }
 
     public static class Physics2D
@@ -216,9 +206,9 @@ namespace UnityEngine
                 }
                 else if (!touching.Contains(key))
                 {
-                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, contact = new ContactPoint2D { normal = normals[key] } });
+                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, contact = new ContactPoint2D { normal = normals[key] } });
                     if (Live(a) && Live(b))
-                        Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, contact = new ContactPoint2D { normal = -normals[key] } });
+                        Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, contact = new ContactPoint2D { normal = -normals[key] } });
                 }
             }
             foreach (var key in touching.Where(k => !now.Contains(k)))

@@ -112,7 +112,7 @@ public class PlayTests : GameTest
     {
         NewGame();
         StandAt(0, -1.2f, TopDownMovement.Facing.Up);
-        Keys("Z", "", "");
+        Press("Z");
         Assert.Equal("<font=\"Sanchezregular SDF\">", Shown("MessageBoxText"));
         Assert.Equal("", Shown("MessageBoxName"));
         Frames(4);
