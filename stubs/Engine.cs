@@ -305,11 +305,7 @@ namespace UnityEngine
         }
 
         /// <summary>Loads the first scene, as the player does at start (it wakes at once).</summary>
-        public static void Start(string firstScene)
-        {
-            foreach (SceneData s in scenes.ToList()) UnloadScene(s);
-            BuildScene(firstScene);
-        }
+        public static void Start(string firstScene) => BuildScene(firstScene);
 
         // ---- the frame ----
 

@@ -68,7 +68,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelf_;
         public bool activeInHierarchy => activeSelf_ && !destroyed && (transform.parent_ == null || transform.parent_.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(Root().ownScene);
 
         public GameObject(string name)
         {
@@ -132,7 +131,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

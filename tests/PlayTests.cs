@@ -259,6 +259,14 @@ public class PlayTests : GameTest
         Assert.Equal(new Vector3(3, 3, 0), Player.transform.position);
         Assert.Equal(1, CoreM.keyItemInv.inventory.CountOf(Scenes.Items["RustyKey"]));
         Assert.True(CoreM.coreInput.topDownInput.isRunning);
+
+        StandAt(-3, -3, TopDownMovement.Facing.Up);
+        Press("C", "RightArrow", "RightArrow", "RightArrow", "Z", "DownArrow", "DownArrow", "Z");
+        Keys("wait 30");
+        Assert.StartsWith("<color=#f7d240>Continue</color>", Shown("Menu"));
+        Press("Z");
+        Frames(100);
+        Assert.Equal(new Vector3(3, 3, 0), Player.transform.position);
     }
 
     [Fact]
