@@ -36,7 +36,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        static readonly List<RenderTexture> temporaries = new List<RenderTexture>();
         public RenderTextureFormat format;
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default)
         {
@@ -44,13 +43,9 @@ namespace UnityEngine
             this.height = height;
             this.format = format;
         }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            var t = new RenderTexture(width, height, depthBuffer, format);
-            temporaries.Add(t);
-            return t;
-        }
-        public static void ReleaseTemporary(RenderTexture temp) => temporaries.Remove(temp);
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) =>
+            new RenderTexture(width, height, depthBuffer, format);
+        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Sprite : Object
