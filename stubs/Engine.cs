@@ -123,11 +123,28 @@ namespace UnityEngine
             if (b.awoken || b.destroyed || b.heldForScene || b.go.isAsset) return;
             b.awoken = true;
             Send(b, "Awake");
-            if (b.enabled_ && b.go.activeInHierarchy && !b.destroyed && !b.onEnableCalled)
-            {
-                b.onEnableCalled = true;
-                Send(b, "OnEnable");
-            }
+            if (b.enabled_ && b.go.activeInHierarchy) Enable(b);
+        }
+
+        static void Enable(MonoBehaviour b)
+        {
+            if (b.onEnableCalled || b.destroyed) return;
+            b.onEnableCalled = true;
+            Send(b, "OnEnable");
+        }
+
+        static void Disable(MonoBehaviour b)
+        {
+            if (!b.onEnableCalled) return;
+            b.onEnableCalled = false;
+            Send(b, "OnDisable");
+        }
+
+        /// <summary>Wakes the behaviours held while a scene was built or a copy was made.</summary>
+        static void Release(List<MonoBehaviour> held)
+        {
+            foreach (MonoBehaviour b in held) b.heldForScene = false;
+            foreach (MonoBehaviour b in held) if (b.go.activeInHierarchy) Wake(b);
         }
 
         static IEnumerable<MonoBehaviour> Subtree(GameObject g)
@@ -147,13 +164,12 @@ namespace UnityEngine
                 if (value && b.go.activeInHierarchy)
                 {
                     if (!b.awoken) Wake(b);
-                    else if (b.enabled_ && !b.onEnableCalled && !b.destroyed) { b.onEnableCalled = true; Send(b, "OnEnable"); }
+                    else if (b.enabled_) Enable(b);
                 }
                 else if (!value && b.onEnableCalled)
                 {
-                    b.onEnableCalled = false;
                     StopCoroutines(b);
-                    Send(b, "OnDisable");
+                    Disable(b);
                 }
             }
         }
@@ -163,8 +179,8 @@ namespace UnityEngine
             if (c.enabled_ == value) return;
             c.enabled_ = value;
             if (!(c is MonoBehaviour b) || !b.awoken || b.destroyed || !b.go.activeInHierarchy) return;
-            if (value && !b.onEnableCalled) { b.onEnableCalled = true; Send(b, "OnEnable"); }
-            else if (!value && b.onEnableCalled) { b.onEnableCalled = false; Send(b, "OnDisable"); }
+            if (value) Enable(b);
+            else Disable(b);
         }
 
         internal static void Destroy(Object obj)
@@ -201,7 +217,7 @@ namespace UnityEngine
         static void Retire(MonoBehaviour b)
         {
             if (b.destroyed) return;
-            if (b.onEnableCalled) { b.onEnableCalled = false; Send(b, "OnDisable"); }
+            Disable(b);
             if (b.awoken) Send(b, "OnDestroy");
             StopCoroutines(b);
             b.destroyed = true;
@@ -292,8 +308,7 @@ namespace UnityEngine
             List<MonoBehaviour> woken = held;
             try { build(); }
             finally { building = outerBuilding; held = outerHeld; }
-            foreach (MonoBehaviour b in woken) b.heldForScene = false;
-            foreach (MonoBehaviour b in woken) if (b.go.activeInHierarchy) Wake(b);
+            Release(woken);
         }
 
         internal static void UnloadScene(SceneData scene)
@@ -310,17 +325,21 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => !b.destroyed && b.awoken && b.enabled_ && b.go.activeInHierarchy;
 
+        static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+                if (Runs(b) && b.started) Send(b, message);
+        }
+
         /// <summary>Runs one frame with the keys held now.</summary>
         public static void Frame()
         {
             Time = FrameCount * FrameTime;
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (Runs(b) && !b.started) { b.started = true; Send(b, "Start"); }
-            foreach (MonoBehaviour b in behaviours.ToList())
-                if (Runs(b) && b.started) Send(b, "FixedUpdate");
-            Physics2D.Step(LiveObjects().Where(g => g.activeInHierarchy).ToList());
-            foreach (MonoBehaviour b in behaviours.ToList())
-                if (Runs(b) && b.started) Send(b, "Update");
+            SendToStarted("FixedUpdate");
+            Physics2D.Step();
+            SendToStarted("Update");
             foreach (CoroutineRun run in coroutines.ToList())
             {
                 if (run.handle.done) continue;
@@ -335,8 +354,7 @@ namespace UnityEngine
                 invokes.Remove(inv);
                 Send(inv.owner, inv.method);
             }
-            foreach (MonoBehaviour b in behaviours.ToList())
-                if (Runs(b) && b.started) Send(b, "LateUpdate");
+            SendToStarted("LateUpdate");
             Camera.Render();
             EndOfFrame();
             previousKeys.Clear();
@@ -391,11 +409,7 @@ namespace UnityEngine
                         Serialization.CopyFields(from, pair.Value, map);
             }
             finally { held = outerHeld; }
-            if (building == null)
-            {
-                foreach (MonoBehaviour b in created) b.heldForScene = false;
-                foreach (MonoBehaviour b in created) if (b.go.activeInHierarchy) Wake(b);
-            }
+            if (building == null) Release(created);
             return original is Component ? map[original] : clone;
         }
 

@@ -173,9 +173,9 @@ namespace UnityEngine
         }
 
         /// <summary>One physics step: moves the bodies, then sends enter, stay and exit messages for their overlaps.</summary>
-        internal static void Step(List<GameObject> active)
+        internal static void Step()
         {
-            foreach (Rigidbody2D body in active.SelectMany(g => g.GetComponents<Rigidbody2D>()))
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 Vector2 pos = body.moveTarget ?? body.position;
                 body.moveTarget = null;
