@@ -64,6 +64,17 @@ public static class Build
 
     public static void Wire(UnityEvent e, UnityAction call) => UnityEventTools.AddPersistentListener(e, call);
 
+    /// <summary>A LocalBook on g whose pages show by boolean A (the others off).</summary>
+    public static LocalBook Book(GameObject g, params (GameObject page, bool a)[] pages)
+    {
+        LocalBook book = g.Add<LocalBook>();
+        foreach ((GameObject page, bool a) in pages)
+            book.topDownOrderList.Add(new SinglePage { connectGameObject = page, simpleSwitchBoard = new BookLogical { boolean_A = a } });
+        return book;
+    }
+
+    public static LocalBook Book(string name, Transform parent, params (GameObject page, bool a)[] pages) => Book(Obj(name, 0, 0, parent), pages);
+
     public static GameObject Source(string name, Transform parent, params Action<GameObject>[] comps)
     {
         GameObject g = Obj(name, 0, 0, parent);

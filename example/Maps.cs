@@ -24,14 +24,6 @@ public static class Maps
         return room;
     }
 
-    static LocalBook Book(string name, Transform parent, params (GameObject page, bool a)[] pages)
-    {
-        LocalBook book = Obj(name, 0, 0, parent).Add<LocalBook>();
-        foreach ((GameObject page, bool a) in pages)
-            book.topDownOrderList.Add(new SinglePage { connectGameObject = page, simpleSwitchBoard = new BookLogical { boolean_A = a } });
-        return book;
-    }
-
     public static void Map1()
     {
         Room room = NewRoom("Map1", "Meadow Theme", 1);
@@ -111,9 +103,8 @@ public static class Maps
         GameObject press = Interactable(name + "Press", 0, 0, g.transform);
         GameObject idle = Obj(name + "Idle", 0, 0, g.transform);
         idle.Add<SpriteRenderer>(r => r.sprite = Blank("button"));
-        LocalBook book = g.Add<LocalBook>(b => b.boolean_A = true);
-        book.topDownOrderList.Add(new SinglePage { connectGameObject = press, simpleSwitchBoard = new BookLogical() });
-        book.topDownOrderList.Add(new SinglePage { connectGameObject = idle, simpleSwitchBoard = new BookLogical { boolean_A = true } });
+        LocalBook book = Book(g, (press, false), (idle, true));
+        book.boolean_A = true;
         return book;
     }
 

@@ -227,7 +227,7 @@ public static class Scenes
             t.characterAtlas = characters;
             t.interactionLayer = LayerMask.GetMask("interactable");
             t.punchLayer = LayerMask.GetMask("hittable");
-            t.mainLocalBook = Obj("PlayerBook", 0, 0, player.transform).Add<LocalBook>();
+            t.mainLocalBook = Book("PlayerBook", player.transform);
         });
     }
 

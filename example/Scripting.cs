@@ -45,7 +45,7 @@ public static class Scripting
         });
 
         GameObject scale = Interactable("Scale", 0, 8, room);
-        LocalBook weighed = Obj("ScaleBook", 0, 0, scale.transform).Add<LocalBook>();
+        LocalBook weighed = Book("ScaleBook", scale.transform);
         scale.Add<StampStringItem>(s =>
         {
             s.promptItemPick = true;
@@ -65,22 +65,18 @@ public static class Scripting
         GameObject down = Interactable("LeverDown", 0, 0, lever.transform);
         down.Add<ChangeLogic>(c => { c.booleanChange = "a"; c.value = false; });
         Source("LeverOnlyB", lever.transform, g => g.Add<ChangeLogic>(c => { c.booleanChange = "b"; c.onlyOn = true; }));
-        LocalBook book = lever.Add<LocalBook>(b =>
-        {
-            b.SyncPagePositions = true;
-            b.topDownOrderList.Add(new SinglePage { connectGameObject = up, simpleSwitchBoard = new BookLogical() });
-            b.topDownOrderList.Add(new SinglePage { connectGameObject = down, simpleSwitchBoard = new BookLogical { boolean_A = true } });
-        });
-        LocalBook copy = Obj("LeverCopy", 0, 0, lever.transform).Add<LocalBook>();
+        LocalBook book = Book(lever, (up, false), (down, true));
+        book.SyncPagePositions = true;
+        LocalBook copy = Book("LeverCopy", lever.transform);
         Source("CopyLever", lever.transform, g => g.Add<CopyBook>(c => { c.from = book; c.to = copy; c.booleans = true; c.strings = true; }));
 
         GameObject counter = Obj("Counter", -8, 8, room);
-        counter.Add<LocalBook>();
+        LocalBook count = Book(counter);
         Source("CounterUp", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 1; c.additive = true; c.clampMax = true; c.maxVal = 3; }));
         Source("CounterDown", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = false; c.value = -2; c.additive = true; }));
         Source("CounterReset", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 0; c.nonEvent = true; }));
-        Source("CounterAppend", counter.transform, g => g.Add<ChangeString>(c => { c.value = "ab"; c.additive = true; c.localBook = counter.GetComponent<LocalBook>(); }));
-        Source("CounterName", counter.transform, g => g.Add<ChangeString>(c => { c.value = "zz"; c.localBook = counter.GetComponent<LocalBook>(); }));
+        Source("CounterAppend", counter.transform, g => g.Add<ChangeString>(c => { c.value = "ab"; c.additive = true; c.localBook = count; }));
+        Source("CounterName", counter.transform, g => g.Add<ChangeString>(c => { c.value = "zz"; c.localBook = count; }));
 
         Source("FarChange", room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.bookLogical = new BookLogical { boolean_A = true, integer_1 = 5, string_1 = "far" }; }));
         Source("FarChangeBooleans", room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.useRestriction = true; c.booleans = true; c.bookLogical = new BookLogical { boolean_B = true, integer_1 = 9 }; }));
@@ -89,9 +85,9 @@ public static class Scripting
     static void Gates(Transform room)
     {
         GameObject shrine = Obj("Shrine", -10, 8, room);
-        LocalBook result = Obj("ShrineResult", 0, 0, shrine.transform).Add<LocalBook>();
-        LocalBook a = Obj("ShrineBookA", 0, 0, shrine.transform).Add<LocalBook>();
-        LocalBook b = Obj("ShrineBookB", 0, 0, shrine.transform).Add<LocalBook>();
+        LocalBook result = Book("ShrineResult", shrine.transform);
+        LocalBook a = Book("ShrineBookA", shrine.transform);
+        LocalBook b = Book("ShrineBookB", shrine.transform);
         GameObject yes = Source("Yes", shrine.transform, g => g.Add<ChangeString>(c => { c.value = "yes"; c.localBook = result; }));
         GameObject no = Source("No", shrine.transform, g => g.Add<ChangeString>(c => { c.value = "no"; c.localBook = result; }));
         var books = new List<LocalBook> { a, b };

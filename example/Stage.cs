@@ -19,8 +19,6 @@ public static class Stage
         Props(s);
     }
 
-    static LocalBook Book(string name, Transform parent) => Obj(name, 0, 0, parent).Add<LocalBook>();
-
     static FrameInfo Frame(string sprite, float time) => new FrameInfo { sprite = Blank(sprite), frameTime = time };
 
     static void Cutscene(Transform s)
@@ -79,11 +77,7 @@ public static class Stage
         playing.Add<PlayMusic>(p => p.loop = true);
         playing.Add<OnPageEnable>(o => o.onEnabledSource = Source("JukeboxSays", playing.transform, Say("The jukebox plays a tune.")));
         playing.SetActive(false);
-        jukebox.Add<LocalBook>(b =>
-        {
-            b.topDownOrderList.Add(new SinglePage { connectGameObject = idle, simpleSwitchBoard = new BookLogical() });
-            b.topDownOrderList.Add(new SinglePage { connectGameObject = playing, simpleSwitchBoard = new BookLogical { boolean_A = true } });
-        });
+        Book(jukebox, (idle, false), (playing, true));
     }
 
     static void Timers(Transform s)
