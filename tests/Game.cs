@@ -62,6 +62,8 @@ public abstract class GameTest : IDisposable
     protected static TopDownMovement Player => CoreM.player;
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static GameObject Named(string name) => GameObject.Find(name);
+    protected static LocalBook Book(string name) => Named(name).GetComponent<LocalBook>();
+    protected static bool MessageShown => CoreM.messageControl.textbox.gameObject.activeSelf;
     protected static string Shown(string textObject) => Named(textObject)?.GetComponent<TMPro.TMP_Text>().text;
 
     /// <summary>Stands the player at a spot facing a way, as the game's own teleport does.</summary>
@@ -82,9 +84,9 @@ public abstract class GameTest : IDisposable
     /// <summary>Presses Z until no message is shown and the event bus is idle.</summary>
     protected static void Dismiss()
     {
-        for (int i = 0; i < 150 && (CoreM.messageControl.textbox.gameObject.activeSelf || CoreM.eventBus.coreEventBus.isRunningEvent); i++)
+        for (int i = 0; i < 150 && (MessageShown || CoreM.eventBus.coreEventBus.isRunningEvent); i++)
         {
-            if (CoreM.messageControl.textbox.gameObject.activeSelf) Press("Z");
+            if (MessageShown) Press("Z");
             else Frames(5);
         }
     }

@@ -123,7 +123,7 @@ public class PlayTests : GameTest
         Frames(4);
         Assert.StartsWith("<font=\"Sanchezregular SDF\">(M", Shown("MessageBoxText"));
         Dismiss();
-        Assert.False(CoreM.messageControl.textbox.gameObject.activeSelf);
+        Assert.False(MessageShown);
         Assert.Equal("Oh geez, it went away. freaking poopy", CoreM.messageControl.FamilyFriendlify("Damn, it died. fucking shit"));
     }
 

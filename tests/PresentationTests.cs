@@ -6,7 +6,6 @@ using Xunit;
 
 public class PresentationTests : GameTest
 {
-    static LocalBook Book(string name) => Named(name).GetComponent<LocalBook>();
     static Sprite SpriteOf(string name) => Named(name).GetComponent<SpriteRenderer>().sprite;
 
     [Fact]
@@ -144,7 +143,7 @@ public class PresentationTests : GameTest
             StandAt(-9, -8.1f, TopDownMovement.Facing.Down);
             Hold("DownArrow", 10);
             Frames(60);
-            Assert.Equal(pass == 0, CoreM.messageControl.textbox.gameObject.activeSelf);
+            Assert.Equal(pass == 0, MessageShown);
             Dismiss();
         }
 

@@ -4,7 +4,6 @@ using Xunit;
 
 public class PuzzleTests : GameTest
 {
-    static LocalBook Book(string name) => Named(name).GetComponent<LocalBook>();
     static Vector3 At(string name) => Named(name).transform.position;
 
     static void Push(float x, float y, TopDownMovement.Facing facing)
@@ -59,7 +58,7 @@ public class PuzzleTests : GameTest
         Assert.Equal(50, Named("LaserCamera").GetComponent<Cinemachine.CinemachineVirtualCamera>().m_Priority);
         Transform path = Named("LaserPath").transform;
         pathShown = 0;
-        for (int i = 0; i < 300 && CoreM.eventBus.coreEventBus.isRunningEvent && !CoreM.messageControl.textbox.gameObject.activeSelf; i++)
+        for (int i = 0; i < 300 && CoreM.eventBus.coreEventBus.isRunningEvent && !MessageShown; i++)
         {
             Frames(1);
             pathShown = System.Math.Max(pathShown, path.childCount);
@@ -120,7 +119,7 @@ public class PuzzleTests : GameTest
     static string SpriteUntilMessage()
     {
         var seen = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < 300 && !CoreM.messageControl.textbox.gameObject.activeSelf; i++)
+        for (int i = 0; i < 300 && !MessageShown; i++)
         {
             Frames(1);
             seen.Add(Named("ColorDisplay").GetComponent<SpriteRenderer>().sprite.name);

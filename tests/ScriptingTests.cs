@@ -3,7 +3,6 @@ using Xunit;
 
 public class ScriptingTests : GameTest
 {
-    static LocalBook Book(string name) => Named(name).GetComponent<LocalBook>();
     static ItemScriptable Apple => Scenes.Items["Apple"];
     static ItemScriptable Key => Scenes.Items["RustyKey"];
 
@@ -19,7 +18,7 @@ public class ScriptingTests : GameTest
         StandAt(x, 6.8f, TopDownMovement.Facing.Up);
         Press("Z");
         Press(keys);
-        for (int i = 0; i < 120 && !CoreM.messageControl.textbox.gameObject.activeSelf; i++) Frames(1);
+        for (int i = 0; i < 120 && !MessageShown; i++) Frames(1);
         Press("Z");
         string said = Shown("MessageBoxText");
         Dismiss();
