@@ -201,7 +201,8 @@ public class PlayTests : GameTest
         StandAt(5.5f, 1.6f, TopDownMovement.Facing.Right);
         Press("X");
         Frames(10);
-        StandAt(5.5f, -1.4f, TopDownMovement.Facing.Right);
+        Assert.Equal(new Vector3(6, 0.5f, 0), Named("PickupItem(Clone)").transform.position);
+        StandAt(5.5f, 0.1f, TopDownMovement.Facing.Right);
         Press("Z");
         Dismiss();
         Assert.Null(Named("PickupItem(Clone)"));

@@ -271,7 +271,7 @@ public class SpawnItem : PlayComp
 		}
 		else
 		{
-			gameObject.transform.position += base.transform.position + this.position;
+			gameObject.transform.position = base.transform.position + this.position;
 		}
 		if (this.infrontOfplayer)
 		{
