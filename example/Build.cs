@@ -88,12 +88,14 @@ public static class Build
     public static Action<GameObject> Call(UnityAction call) =>
         g => g.Add<CallEvent>(c => Wire(c.onEventCall, call));
 
-    public static GameObject Interactable(string name, float x, float y, Transform parent = null)
+    /// <summary>Something the player presses Z at: its OnInteracted runs the chain that comps put on it.</summary>
+    public static GameObject Interactable(string name, float x, float y, Transform parent = null, params Action<GameObject>[] comps)
     {
         GameObject g = Obj(name, x, y, parent, layer: "interactable");
         g.Add<SpriteRenderer>(r => r.sprite = Blank(name));
         g.Add<BoxCollider2D>(b => b.isTrigger = true);
         g.Add<OnInteracted>();
+        foreach (Action<GameObject> c in comps) c(g);
         return g;
     }
 }

@@ -21,6 +21,7 @@ public static class Maps
         cam.Add<CinemachineVirtualCamera>();
         cam.Add<CinemachineConfiner>();
         Obj("CameraBounds", 0, 0, g.transform, layer: "Ignore Raycast").Add<PolygonCollider2D>(p => p.isTrigger = true);
+        Wire(room.onEnterRoom, room.UpdateLighting);
         return room;
     }
 
@@ -29,7 +30,6 @@ public static class Maps
         Room room = NewRoom("Map1", "Meadow Theme", 1);
         room.eastExit = "Map2";
         Transform t = room.transform;
-        Wire(room.onEnterRoom, room.UpdateLighting);
         Obj("Lamp", 3, 3, t, tag: "customlight").Add<SpriteRenderer>(r => r.sprite = Blank("lamp", 4));
         Obj("Shade", -3, 3, t, tag: "customambient").Add<SpriteRenderer>(r => r.sprite = Blank("shade", 4));
 
@@ -89,6 +89,13 @@ public static class Maps
         tree.Add<OnHitWithHand>();
         tree.Add<SpawnItem>(i => { i.item = Scenes.Items["Apple"]; i.position = new Vector3(0, -1.5f, 0); });
 
+        GameObject ball = Obj("Ball", 10, -2, t);
+        ball.Add<SpriteRenderer>(r => r.sprite = Blank("ball"));
+        ball.Add<Rigidbody2D>(b => b.drag = 8f);
+        ball.Add<BoxCollider2D>(b => b.size = new Vector2(0.6f, 0.6f));
+        AddRandomForce bounce = ball.Add<AddRandomForce>(f => { f.minForce = 3f; f.maxForce = 6f; });
+        ball.Add<OnHitWithHand>(h => { h.soundClip = "punch"; Wire(h.onHitWithHand, bounce.ApplyRandomForce); });
+
         Scripting.Add(t);
 
         GameObject bush = Obj("Bush", -6, -2, t);
@@ -143,6 +150,12 @@ public static class Maps
         Room room = NewRoom("Map2", "Puzzle Theme", 2);
         room.westExit = "Map1";
         Transform t = room.transform;
+        room.roomStartSource = Source("RoomStart", t, Say("The puzzle room hums."));
+        // Built while GameCore is loaded, so these hold persistent calls to its systems.
+        Interactable("Hush", -12, 7, t, Call(CoreM.coreMusicManager.LowerVolume));
+        Interactable("Unhush", -10, 7, t, Call(CoreM.coreMusicManager.ReturnVolume));
+        Interactable("Storybook", 10, 7, t, Call(CoreM.mainSystem.SkipTitle));
+        Interactable("Ending", 12, 7, t, Call(CoreM.roomManager.EndGame));
 
         GameObject worm = Obj("WormPuzzle", -10, 0, t);
         LocalBook record = Book("WormRecord", t);

@@ -1,6 +1,7 @@
 // Map 1's scripted corner, as a room holds its event components: people who take and check items,
-// a lever and other LocalBooks with the components that change them, a shrine of gates whose sources
-// write their verdict into a result book, and a firefly moved by a looping parallel bus.
+// a lever and other LocalBooks with the components that change them, a shrine of gates that read those
+// books and say their verdict, and a firefly moved by a looping parallel bus that the player can pause.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static Build;
@@ -9,16 +10,16 @@ public static class Scripting
 {
     public static void Add(Transform room)
     {
-        Items(room);
-        Books(room);
-        Gates(room);
+        LocalBook weighed = Items(room);
+        (LocalBook copy, LocalBook count) = Books(room);
+        Gates(room, copy, count, weighed);
         Firefly(room);
     }
 
     static GameObject Give(string name, Transform parent, ModifyMode mode, string item) =>
         Source(name, parent, g => g.Add<ChangeKeyItems>(c => { c.keyItemToChange = Scenes.Items[item]; c.promptTextMessage = true; c.modifyMode = mode; }));
 
-    static void Items(Transform room)
+    static LocalBook Items(Transform room)
     {
         GameObject basket = Interactable("AppleBasket", 4, 8, room);
         basket.Add<ChangeKeyItems>(c => { c.keyItemToChange = Scenes.Items["Apple"]; c.promptTextMessage = true; c.modifyMode = ModifyMode.Add; });
@@ -55,101 +56,117 @@ public static class Scripting
             s.defaultSourceObject = Source("NotWeighed", scale.transform, Say("The scale ignores it."));
             s.noItemSource = Source("NothingWeighed", scale.transform, Say("You put nothing down."));
         });
+
+        GameObject well = Interactable("Well", 6, 8, room, g => g.Add<PickItemSlot>());
+        GameObject refused = Source("WellRefuses", well.transform, Say("Nothing happens."));
+        well.Add<KeyItemLogicGate>(g =>
+        {
+            g.items.Add(new KeyItemGateContainer
+            {
+                itemExpecting = Scenes.Items["Apple"],
+                resultsSourceObject = Source("WellTakes", well.transform, Say("The well swallows the apple."), s => s.Add<RemoveItemInHand>())
+            });
+            g.defaultSourceObject = refused;
+            g.noItemSource = refused;
+        });
+        return weighed;
     }
 
-    static void Books(Transform room)
+    static (LocalBook, LocalBook) Books(Transform room)
     {
         GameObject lever = Obj("Lever", -6, 8, room);
         GameObject up = Interactable("LeverUp", 0, 0, lever.transform);
         up.Add<ChangeLogic>(c => { c.booleanChange = "a"; c.value = true; });
         GameObject down = Interactable("LeverDown", 0, 0, lever.transform);
         down.Add<ChangeLogic>(c => { c.booleanChange = "a"; c.value = false; });
-        Source("LeverOnlyB", lever.transform, g => g.Add<ChangeLogic>(c => { c.booleanChange = "b"; c.onlyOn = true; }));
+        Interactable("LeverOnlyB", 2, 0, lever.transform, g => g.Add<ChangeLogic>(c => { c.booleanChange = "b"; c.onlyOn = true; }));
         LocalBook book = Book(lever, (up, false), (down, true));
         book.SyncPagePositions = true;
         LocalBook copy = Book("LeverCopy", lever.transform);
-        Source("CopyLever", lever.transform, g => g.Add<CopyBook>(c => { c.from = book; c.to = copy; c.booleans = true; c.strings = true; }));
+        Interactable("CopyLever", -2, 0, lever.transform, g => g.Add<CopyBook>(c => { c.from = book; c.to = copy; c.booleans = true; c.strings = true; }));
 
-        GameObject counter = Obj("Counter", -8, 8, room);
+        GameObject counter = Obj("Counter", -8, 5, room);
         LocalBook count = Book(counter);
-        Source("CounterUp", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 1; c.additive = true; c.clampMax = true; c.maxVal = 3; }));
-        Source("CounterDown", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = false; c.value = -2; c.additive = true; }));
-        Source("CounterReset", counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 0; c.nonEvent = true; }));
-        Source("CounterAppend", counter.transform, g => g.Add<ChangeString>(c => { c.value = "ab"; c.additive = true; c.localBook = count; }));
-        Source("CounterName", counter.transform, g => g.Add<ChangeString>(c => { c.value = "zz"; c.localBook = count; }));
+        Interactable("CounterUp", -4, 0, counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 1; c.additive = true; c.clampMax = true; c.maxVal = 3; }));
+        Interactable("CounterDown", -2, 0, counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = false; c.value = -2; c.additive = true; }));
+        Interactable("CounterReset", 0, 0, counter.transform, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 0; c.nonEvent = true; }));
+        Interactable("CounterAppend", 2, 0, counter.transform, g => g.Add<ChangeString>(c => { c.value = "ab"; c.additive = true; c.localBook = count; }));
+        Interactable("CounterName", 4, 0, counter.transform, g => g.Add<ChangeString>(c => { c.value = "zz"; c.localBook = count; }));
 
-        Source("FarChange", room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.bookLogical = new BookLogical { boolean_A = true, integer_1 = 5, string_1 = "far" }; }));
-        Source("FarChangeBooleans", room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.useRestriction = true; c.booleans = true; c.bookLogical = new BookLogical { boolean_B = true, integer_1 = 9 }; }));
+        Interactable("FarChange", -12, 8, room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.bookLogical = new BookLogical { boolean_A = true, integer_1 = 5, string_1 = "far" }; }));
+        Interactable("FarChangeBooleans", -10, 8, room, g => g.Add<GlobalBookChange>(c => { c.bookId = "FarBook"; c.useRestriction = true; c.booleans = true; c.bookLogical = new BookLogical { boolean_B = true, integer_1 = 9 }; }));
+        return (copy, count);
     }
 
-    static void Gates(Transform room)
+    /// <summary>The shrine: a 4 by 4 grid of gates that read the lever's copy, the counter, the scale and the shrine's own book,
+    /// each saying its verdict through the yes and no sources, and a dial that sets the shrine's book.</summary>
+    static void Gates(Transform room, LocalBook copy, LocalBook count, LocalBook weighed)
     {
-        GameObject shrine = Obj("Shrine", -10, 8, room);
-        LocalBook result = Book("ShrineResult", shrine.transform);
-        LocalBook a = Book("ShrineBookA", shrine.transform);
-        LocalBook b = Book("ShrineBookB", shrine.transform);
-        GameObject yes = Source("Yes", shrine.transform, g => g.Add<ChangeString>(c => { c.value = "yes"; c.localBook = result; }));
-        GameObject no = Source("No", shrine.transform, g => g.Add<ChangeString>(c => { c.value = "no"; c.localBook = result; }));
-        var books = new List<LocalBook> { a, b };
-        Transform s = shrine.transform;
+        Transform s = Obj("Shrine", -13, -3, room).transform;
+        LocalBook b = Book("ShrineBookB", s);
+        GameObject yes = Source("Yes", s, Say("The shrine glows: yes."));
+        GameObject no = Source("No", s, Say("The shrine stays dark: no."));
+        Interactable("ShrineDial", 8, -2, s, g => g.Add<ChangeInteger>(c => { c.changeFirst = true; c.value = 3; c.localBook = b; }));
+        int slot = 0;
+        void Gate(string name, Action<GameObject> comp) { Interactable(name, slot % 4 * 2, slot / 4 * -2, s, comp); slot++; }
 
-        Source("BooleanGate", s, g => g.Add<BooleanLogicGate>(c =>
+        Gate("BooleanGate", g => g.Add<BooleanLogicGate>(c =>
         {
-            c.booleanConditions.Add(new BooleanGateContainer { checkBook = a, bookLogical = new BookLogical { boolean_A = true } });
+            c.booleanConditions.Add(new BooleanGateContainer { checkBook = copy, bookLogical = new BookLogical { boolean_A = true } });
             c.allSourceObject = yes;
             c.defaultSourceObject = no;
         }));
         foreach (bool post in new[] { false, true })
-            Source(post ? "IntegerGatePost" : "IntegerGate", s, g => g.Add<IntegerLogicGate>(c =>
+            Gate(post ? "IntegerGatePost" : "IntegerGate", g => g.Add<IntegerLogicGate>(c =>
             {
                 c.useFirst = true;
-                c.localBook = a;
+                c.localBook = count;
                 c.isPostEvent = post;
                 c.results.Add(new IntegerLogicGroup { number = 3, attachedObject = yes });
                 c.results.Add(new IntegerLogicGroup { number = 0, attachedObject = no });
             }));
         foreach (bool any in new[] { false, true })
-            Source(any ? "MatchAnyInteger" : "MatchAllIntegers", s, g => g.Add<MatchIntegerGate>(c =>
+            Gate(any ? "MatchAnyInteger" : "MatchAllIntegers", g => g.Add<MatchIntegerGate>(c =>
             {
-                c.localBooks = books;
+                c.localBooks = new List<LocalBook> { count, b };
                 c.ifAny = any;
                 c.integerExpecting = 3;
                 c.correctSource = yes;
                 c.failMatchSource = no;
             }));
         foreach (bool contain in new[] { false, true })
-            Source(contain ? "MatchStringContains" : "MatchString", s, g => g.Add<MatchStringGate>(c =>
+            Gate(contain ? "MatchStringContains" : "MatchString", g => g.Add<MatchStringGate>(c =>
             {
-                c.localBook = a;
-                c.expectedString = "key";
+                c.localBook = count;
+                c.expectedString = "ab";
                 c.containOnly = contain;
                 c.correctSource = yes;
                 c.failMatchSource = no;
             }));
-        Source("MatchAnyString", s, g => g.Add<MatchAnyStringGate>(c =>
+        Gate("MatchAnyString", g => g.Add<MatchAnyStringGate>(c =>
         {
-            c.localBook = a;
-            c.expectedString.AddRange(new[] { "key", "apple" });
+            c.localBook = count;
+            c.expectedString.AddRange(new[] { "ab", "zz" });
             c.correctSource = yes;
             c.failMatchSource = no;
         }));
-        Source("CombineStrings", s, g => g.Add<CombineMatchStringGate>(c =>
+        Gate("CombineStrings", g => g.Add<CombineMatchStringGate>(c =>
         {
-            c.localBooks = books;
-            c.expectedString = "keyapple";
+            c.localBooks = new List<LocalBook> { count, weighed };
+            c.expectedString = "zzApple";
             c.correctSource = yes;
             c.failMatchSource = no;
         }));
-        Source("GlobalInteger", s, g => g.Add<GlobalIntegerGate>(c =>
+        Gate("GlobalInteger", g => g.Add<GlobalIntegerGate>(c =>
         {
-            c.useFirst = true;
-            c.localBook = "ShrineBookB";
-            c.expected = 3;
+            c.useFirst = false;
+            c.localBook = "Counter";
+            c.expected = -2;
             c.matchSourceObject = yes;
             c.incorrectSourceObject = no;
         }));
-        foreach (string book in new[] { "ShrineBookB", "NeverWritten" })
-            Source("GlobalBool" + book, s, g => g.Add<GlobalSingleBoolGate>(c =>
+        foreach (string book in new[] { "ShrineBookB", "FarBook" })
+            Gate("GlobalBool" + book, g => g.Add<GlobalSingleBoolGate>(c =>
             {
                 c.bookToCheck = book;
                 c.bookLogical = new BookLogical { boolean_A = true };
@@ -158,8 +175,8 @@ public static class Scripting
             }));
         foreach (bool onPlay in new[] { false, true })
         {
-            Source(onPlay ? "CallEventOnPlay" : "CallEventNow", s, g => g.Add<CallEvent>(c => { c.isOnPlay = onPlay; Wire(c.onEventCall, onPlay ? result.SwitchOnC : result.SwitchOnB); }));
-            Source(onPlay ? "CallSourceOnPlay" : "CallSourceNow", s, g => g.Add<CallSource>(c => { c.isOnPlay = onPlay; c.gameSource = onPlay ? yes : no; }));
+            Gate(onPlay ? "CallEventOnPlay" : "CallEventNow", g => g.Add<CallEvent>(c => { c.isOnPlay = onPlay; Wire(c.onEventCall, onPlay ? b.SwitchOffA : b.SwitchOnA); }));
+            Gate(onPlay ? "CallSourceOnPlay" : "CallSourceNow", g => g.Add<CallSource>(c => { c.isOnPlay = onPlay; c.gameSource = onPlay ? yes : no; }));
         }
     }
 
@@ -170,6 +187,13 @@ public static class Scripting
         GameObject path = Source("FireflyPath", fly.transform);
         foreach (TopDownMovement.Facing way in new[] { TopDownMovement.Facing.Right, TopDownMovement.Facing.Left })
             path.Add<MoveRelative>(m => { m.transformToMove = fly.transform; m.moveDirection = way; m.maxDisplace = 1f; m.duration = 0.5f; });
-        fly.Add<AutoRunner>(r => { r.logicSource = path; r.parallel = true; r.loop = true; r.playOnStart = true; });
+        AutoRunner runner = fly.Add<AutoRunner>(r => { r.logicSource = path; r.parallel = true; r.loop = true; r.playOnStart = true; });
+
+        GameObject jar = Obj("FireflyJar", 8, 5, room);
+        GameObject controls = Obj("FireflyControls", 0, 0, jar.transform);
+        Interactable("FireflyPause", -2, 0, controls.transform, Call(runner.PauseBus), Say("The firefly settles."));
+        Interactable("FireflyResume", 0, 0, controls.transform, Call(runner.ResumeBus), Say("The firefly flies again."));
+        Interactable("FireflyStop", 2, 0, controls.transform, Call(runner.StopBus), g => g.Add<ChangeLogic>(c => { c.booleanChange = "a"; c.value = true; }), Say("The firefly stops for good."));
+        Book(jar, (controls, false)).skipRegister = true;
     }
 }

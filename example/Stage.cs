@@ -1,6 +1,6 @@
-// Map 2's stage corner, as a room holds its presentation components: a cutscene source, a sparkle
-// spawner, a music box and a jukebox, timers, pressure plates and a watcher, and animated props
-// (sprite lists, an image list, a flip book read from a CSV, an NPC renderer, a copying shadow).
+// Map 2's stage corner, as a room holds its presentation components: a cutscene, a sparkle spawner,
+// pixel-perfect switches, a music box and a jukebox, timers, a gong, pressure plates and a watcher, and
+// animated props (sprite lists, an image list, a flip book read from a CSV, an NPC renderer, a copying shadow).
 using UnityEditor.U2D;
 using UnityEngine;
 using UnityEngine.U2D;
@@ -34,7 +34,7 @@ public static class Stage
         var glow = new Material(Shader.Find("Glow"));
         glow.SetFloat("_Glow", 0f);
         CinemachineVirtualCamera close = Obj("StageCamera", 0, 2, s).Add<CinemachineVirtualCamera>(c => c.m_Priority = 0);
-        Source("Cutscene", s,
+        Interactable("Cutscene", -2, 4, s,
             g => g.Add<RunFade>(f => { f.inTime = 0.3f; f.fadeOut = false; }),
             g => g.Add<RunFade>(f => { f.inTime = 0.3f; f.fadeOut = true; }),
             g => g.Add<EWaitForTime>(w => w.waitTime = 0.5f),
@@ -56,17 +56,19 @@ public static class Stage
         });
         SpawnObject spawner = Obj("SparkleSpot", 2, 2, s).Add<SpawnObject>(o => o.prefab = sparkle);
         spawner.location = spawner.transform;
-        Source("SparkleSource", s, Call(spawner.SpawnNow));
-        Obj("PixelSetting", 0, 0, s).Add<TurnPixelPerfect>(p => { p.playOnAwake = true; p.setting = false; });
+        Interactable("SparkleSource", 0, 4, s, Call(spawner.SpawnNow));
+        TurnPixelPerfect pixel = Obj("PixelSetting", 0, 0, s).Add<TurnPixelPerfect>(p => { p.playOnAwake = true; p.setting = false; });
+        Interactable("PixelOn", 6, 4, s, Call(pixel.TurnPixelPerfectOn));
+        Interactable("PixelOff", 8, 4, s, Call(pixel.TurnPixelPerfectOff));
     }
 
     static void Music(Transform s)
     {
-        Source("MusicBox", s,
+        Interactable("MusicBox", 2, 4, s,
             g => g.Add<StopMusic>(),
             g => g.Add<PlaySoundComp>(p => { p.playSoundEvent.soundToPlay = "chime"; p.playSoundEvent.stopTime = true; }),
             g => g.Add<ChangeMusic>(c => { c.changeMusicEvent.songToPlay = Clip("Stage Theme", 60f); c.changeMusicEvent.CutTime = 1f; }));
-        Source("BadSound", s, g => g.Add<PlaySoundComp>(p => p.playSoundEvent.soundToPlay = "missing"));
+        Interactable("BadSound", 4, 4, s, g => g.Add<PlaySoundComp>(p => p.playSoundEvent.soundToPlay = "missing"));
 
         GameObject jukebox = Obj("Jukebox", -2, 0, s);
         GameObject idle = Interactable("JukeboxIdle", 0, 0, jukebox.transform);
@@ -87,8 +89,12 @@ public static class Stage
         LocalBook alarms = Book("Alarms", clock.transform);
         clock.Add<TickTimer>(t => { t.time = 1f; t.repeat = true; Wire(t.eventC, ticks.IncrementInteger_1); });
         clock.Add<TickAlarmTimer>(t => { t.time = 0.5f; t.repeat = true; Wire(t.eventC, alarms.IncrementInteger_1); });
-        LocalBook gong = Book("Gong", s);
-        Obj("GongStand", 4, 0, s).Add<GeneralEvent>(g => Wire(g.onCallEvent, gong.SwitchOnA));
+        GameObject rings = Obj("GongRings", 4, 0, s, active: false);
+        rings.Add<OnPageEnable>(o => o.onEnabledSource = Source("GongSays", rings.transform, Say("The gong rings out.")));
+        LocalBook gong = Book("Gong", s, (rings, true));
+        GameObject stand = Interactable("GongStand", 4, 0, s);
+        GeneralEvent strike = stand.Add<GeneralEvent>(g => UnityEditor.Events.UnityEventTools.AddStringPersistentListener(g.onCallEvent, gong.TurnOn, "a"));
+        stand.Add<CallEvent>(c => Wire(c.onEventCall, strike.CallEvent));
 
         GameObject plate = Obj("Plate", -2, -2, s);
         LocalBook pressed = Book("PlateBook", plate.transform);

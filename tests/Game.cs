@@ -96,6 +96,28 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < 400 && LoadedMap != map; i++) Keys(key);
         Frames(60);
         Assert.Equal(map, LoadedMap);
+        Dismiss();
+    }
+
+    /// <summary>Stands just below the named object, facing it.</summary>
+    protected static void Approach(string name)
+    {
+        Vector3 at = Named(name).transform.position;
+        StandAt(at.x, at.y - 1.2f, TopDownMovement.Facing.Up);
+    }
+
+    /// <summary>Presses Z at the named object, then the keys; returns the message that follows in full (null if none) and dismisses it.</summary>
+    protected static string Use(string name, params string[] keys)
+    {
+        Approach(name);
+        Press("Z");
+        Press(keys);
+        for (int i = 0; i < 120 && !MessageShown && CoreM.eventBus.coreEventBus.isRunningEvent; i++) Frames(1);
+        if (!MessageShown) return null;
+        Press("Z");
+        string said = Shown("MessageBoxText");
+        Dismiss();
+        return said;
     }
 
     /// <summary>A new game, walked east into map 2 (the puzzle room).</summary>

@@ -94,6 +94,12 @@ public class PlayTests : GameTest
         Frames(30);
         Assert.True(Named("Crate").transform.position.x > -5.5f);
 
+        Vector3 ball = Named("Ball").transform.position;
+        StandAt(9, -2.4f, TopDownMovement.Facing.Right);
+        Press("X");
+        Frames(30);
+        Assert.True(Vector3.Distance(ball, Named("Ball").transform.position) > 0.001f);
+
         Transform reddling = Named("Reddling").transform;
         float before = Vector3.Distance(reddling.position, Player.transform.position);
         Frames(30);

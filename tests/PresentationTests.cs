@@ -14,11 +14,12 @@ public class PresentationTests : GameTest
         EnterMap2();
         Material fade = CoreM.fadeScreen.fadeMaterial, glow = Named("Cutscene").GetComponent<ChangeMaterialBlock>().material;
         Transform actor = Named("Actor").transform;
+        Approach("Cutscene");
         Vector3 actorStart = actor.position, dummyStart = Player.dummyPlayer.transform.position;
         var seen = new HashSet<string>();
         float darkest = 1;
         int frames = 0;
-        PlayComp.ExecuteChain(Named("Cutscene"));
+        Keys("Z");
         for (; frames < 400 && (frames < 2 || CoreM.eventBus.coreEventBus.isRunningEvent); frames++)
         {
             Frames(1);
@@ -40,8 +41,9 @@ public class PresentationTests : GameTest
         Assert.Equal(1f, glow.GetFloat("_Glow"));
         Assert.Equal(240, CoreM.mainSystem.pixelPerectCamera.refResolutionX);
 
-        PlayComp.ExecuteChain(Named("SparkleSource"));
-        Frames(3);
+        Approach("SparkleSource");
+        Press("Z");
+        Frames(1);
         Assert.Equal(Named("SparkleSpot").transform.position, Named("Sparkle(Clone)").transform.position);
         Frames(60);
         Assert.Null(Named("Sparkle(Clone)"));
@@ -58,18 +60,19 @@ public class PresentationTests : GameTest
         for (int i = 0; i < 60; i++) { Frames(1); quietest = Mathf.Min(quietest, music.volume); }
         Assert.True(quietest < 0.1f);
         Assert.Equal(("Puzzle Theme", 0.4f), (music.clip.name, music.volume));
+        Dismiss();
 
-        PlayComp.ExecuteChain(Named("MusicBox"));
+        Approach("MusicBox");
+        Keys("Z");
         int held = 0;
         for (int i = 0; i < 60 && music.clip.name != "Stage Theme"; i++) { Frames(1); if (!music.isPlaying) held++; }
         Assert.InRange(held, 44, 50);
         Assert.True(music.isPlaying);
+        Dismiss();
 
         var warnings = new List<string>();
         Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Warning) warnings.Add(text); };
-        PlayComp.ExecuteChain(Named("BadSound"));
-        Frames(3);
-        Dismiss();
+        Assert.Null(Use("BadSound"));
         Assert.Contains("KEY CLIPPED missing DOESN'T EXIST IN SOUND BANK", warnings);
 
         StandAt(-12, -8.2f, TopDownMovement.Facing.Up);
@@ -80,12 +83,13 @@ public class PresentationTests : GameTest
         AudioSource track = Named("JukeboxPlaying").GetComponent<AudioSource>();
         Assert.Same(track, CoreM.coreMusicManager.coreSource);
         Assert.True(track.isPlaying && track.loop);
-        CoreM.coreMusicManager.LowerVolume();
+        Use("Hush");
         Frames(70);
         Assert.Equal((false, 0f), (track.isPlaying, Mathf.Max(0, track.volume)));
-        CoreM.coreMusicManager.ReturnVolume();
+        Use("Unhush");
         Frames(70);
         Assert.True(track.isPlaying && track.volume >= 1f);
+        Approach("JukeboxPlaying");
         Press("Z");
         Frames(3);
         Assert.False(track.isPlaying);
@@ -120,7 +124,8 @@ public class PresentationTests : GameTest
         Frames(61);
         Assert.Equal(a0 + 7, alarms.integer_1);
 
-        Named("GongStand").GetComponent<GeneralEvent>().CallEvent();
+        Assert.Null(Named("GongRings"));
+        Assert.Contains("The gong rings out.", Use("GongStand"));
         Assert.True(Book("Gong").boolean_A);
 
         LocalBook plate = Book("PlateBook");
@@ -168,7 +173,9 @@ public class PresentationTests : GameTest
             torch.Add(SpriteOf("Torch").name);
             Assert.Same(SpriteOf("Torch"), SpriteOf("TorchShadow"));
         }
-        Assert.Equal(new[] { "torch_1", "torch_2", "torch_1", "torch_2" }, torch.Where((s, i) => i == 0 || torch[i - 1] != s).Take(4));
+        string[] runs = torch.Where((s, i) => i == 0 || torch[i - 1] != s).ToArray();
+        Assert.Equal(new[] { "torch_1", "torch_2" }, runs.Distinct().OrderBy(n => n));
+        Assert.InRange(runs.Length, 4, 5);
         Named("Torch").transform.localScale = new Vector3(2, 2, 1);
         Frames(1);
         Assert.Equal(new Vector3(2, 2, 1), Named("TorchShadow").transform.localScale);
@@ -193,14 +200,18 @@ public class PresentationTests : GameTest
         Assert.Null(Named("Lamp"));
         Assert.Null(Named("Shade"));
         Assert.Equal(0.8f, Named("LightsRenderer").GetComponent<SpriteRenderer>().color.a);
+
+        WalkUntilMapIs("RightArrow", "Map2");
+        Assert.Equal(0f, lights.GetPixel(288, 224).a);
     }
 
     [Fact]
     public void TypewriterTypesSkipsContinuesAndGoesOn()
     {
-        Boot(start: false);
-        Engine.Start("IntroScene");
-        Frames(10);
+        EnterMap2();
+        Approach("Storybook");
+        Keys("Z", "wait 10");
+        Assert.Equal("IntroScene", SceneManager.GetSceneAt(0).name);
         Assert.StartsWith("Lon", Shown("IntroText"));
         Assert.NotEqual("Long ago, a worm lost its way.", Shown("IntroText"));
         Press("X");
@@ -211,25 +222,31 @@ public class PresentationTests : GameTest
         Press("X", "X");
         Frames(40);
         Assert.Equal("GameCore", SceneManager.GetSceneAt(0).name);
+        Frames(60);
+        Assert.Equal("Map1", LoadedMap);
+
+        PlayerPrefs.SetString("SAVED", "{}");
+        WalkUntilMapIs("RightArrow", "Map2");
+        Approach("Storybook");
+        Keys("Z", "wait 2");
+        Assert.Equal("GameCore", SceneManager.GetSceneAt(0).name);
     }
 
     [Fact]
-    public void EndGameAndSkipTitleLoadTheirScenes()
+    public void EndingPlaysTheOutroThenReturnsToTheTitle()
     {
-        NewGame();
-        CoreM.mainSystem.SkipTitle();
-        Frames(1);
-        Assert.Equal("IntroScene", SceneManager.GetSceneAt(0).name);
-
-        NewGame();
-        PlayerPrefs.SetString("SAVED", "{}");
-        CoreM.mainSystem.SkipTitle();
-        Frames(1);
-        Assert.Equal("GameCore", SceneManager.GetSceneAt(0).name);
-
-        CoreM.roomManager.EndGame();
-        Frames(1);
+        EnterMap2();
+        Approach("Ending");
+        Keys("Z", "wait 2");
         Assert.Equal("Outro", SceneManager.GetSceneAt(0).name);
+        Frames(60);
+        Assert.Equal("The worm is home at last.", Shown("OutroText"));
+        Press("X");
+        Frames(80);
+        Assert.Equal("Thank you for playing.", Shown("OutroText"));
+        Press("X");
+        Frames(40);
+        Assert.Equal("Titlescreen", SceneManager.GetSceneAt(0).name);
     }
 
     [Fact]
@@ -252,8 +269,10 @@ public class PresentationTests : GameTest
         Assert.Equal((720, 480), (bloom.GetTexture("_SourceTex").width, bloom.GetTexture("_SourceTex").height));
 
         Assert.False(CoreM.mainSystem.pixelPerectCamera.enabled);
-        Find<TurnPixelPerfect>().TurnPixelPerfectOn();
+        Use("PixelOn");
         Assert.True(CoreM.mainSystem.pixelPerectCamera.enabled);
+        Use("PixelOff");
+        Assert.False(CoreM.mainSystem.pixelPerectCamera.enabled);
 
         Room room = CoreM.roomManager.currentRoom;
         room.transform.position = new Vector3(2.3f, 1.8f, 0);

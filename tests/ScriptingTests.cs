@@ -6,25 +6,6 @@ public class ScriptingTests : GameTest
     static ItemScriptable Apple => Scenes.Items["Apple"];
     static ItemScriptable Key => Scenes.Items["RustyKey"];
 
-    static void Run(string source)
-    {
-        PlayComp.ExecuteChain(Named(source));
-        Frames(3);
-        Dismiss();
-    }
-
-    static string Talk(float x, params string[] keys)
-    {
-        StandAt(x, 6.8f, TopDownMovement.Facing.Up);
-        Press("Z");
-        Press(keys);
-        for (int i = 0; i < 120 && !MessageShown; i++) Frames(1);
-        Press("Z");
-        string said = Shown("MessageBoxText");
-        Dismiss();
-        return said;
-    }
-
     [Fact]
     public void ParallelBusLoopsBesideTheCoreBusPausesResumesStopsAndReloadEmptiesIt()
     {
@@ -46,14 +27,15 @@ public class ScriptingTests : GameTest
         Frames(10);
         Assert.NotEqual(x, fly.position.x);
 
-        runner.PauseBus();
+        Assert.Contains("The firefly settles.", Use("FireflyPause"));
         x = fly.position.x;
         Frames(10);
         Assert.Equal(x, fly.position.x);
-        runner.ResumeBus();
+        Assert.Contains("The firefly flies again.", Use("FireflyResume"));
         Frames(2);
         Assert.NotEqual(x, fly.position.x);
-        runner.StopBus();
+        Assert.Contains("The firefly stops for good.", Use("FireflyStop"));
+        Assert.Null(Named("FireflyControls"));
         x = fly.position.x;
         Frames(40);
         Assert.Equal(x, fly.position.x);
@@ -69,14 +51,14 @@ public class ScriptingTests : GameTest
     public void ItemsAreGivenTakenCheckedCappedAndKeptThroughASave()
     {
         NewGame();
-        Assert.Equal("Bring me an apple.", Talk(2));
-        Assert.Contains("Got <color=yellow>'Apple'</color>!", Talk(4));
+        Assert.Equal("Bring me an apple.", Use("Merchant"));
+        Assert.Contains("Got <color=yellow>'Apple'</color>!", Use("AppleBasket"));
         Assert.Equal(1, CoreM.keyItemInv.inventory.CountOf(Apple));
-        Assert.Contains("<color=yellow>'Apple'</color> was removed from Inventory.", Talk(2));
+        Assert.Contains("<color=yellow>'Apple'</color> was removed from Inventory.", Use("Merchant"));
         Assert.False(CoreM.keyItemInv.HasKeyItem(Apple));
 
         CoreM.keyItemInv.inventory.Append(Apple, 99);
-        Assert.Contains("Bag is full! Item Destroyed!", Talk(4));
+        Assert.Contains("Bag is full! Item Destroyed!", Use("AppleBasket"));
         Assert.Equal(99, CoreM.keyItemInv.inventory.CountOf(Apple));
 
         CoreM.keyItemInv.AddItem(Key);
@@ -93,7 +75,7 @@ public class ScriptingTests : GameTest
         NewGame();
         CoreM.keyItemInv.AddItem(Key);
         CoreM.keyItemInv.AddItem(Apple);
-        StandAt(-2, 6.8f, TopDownMovement.Facing.Up);
+        Approach("Gatekeeper");
         Press("Z");
         Assert.StartsWith("01.<color=yellow>Rusty Key</color>", Shown("ItemList"));
         Press("Z");
@@ -104,11 +86,15 @@ public class ScriptingTests : GameTest
         Dismiss();
         Assert.False(CoreM.keyItemInv.HasKeyItem(Key));
 
-        Assert.Contains("That doesn't fit.", Talk(-2, "Z", "Z"));
-        Assert.Contains("You have nothing to offer.", Talk(-2, "X"));
-        Assert.Contains("The scale records it.", Talk(0, "Z", "Z"));
+        Assert.Contains("That doesn't fit.", Use("Gatekeeper", "Z", "Z"));
+        Assert.Contains("You have nothing to offer.", Use("Gatekeeper", "X"));
+        Assert.Contains("The scale records it.", Use("Scale", "Z", "Z"));
         Assert.Equal("Apple", Book("ScaleBook").string_1);
-        Assert.Contains("You put nothing down.", Talk(0, "X"));
+        Assert.Contains("You put nothing down.", Use("Scale", "X"));
+
+        Assert.Contains("Nothing happens.", Use("Well", "X"));
+        Assert.Contains("The well swallows the apple.", Use("Well", "Z", "Z"));
+        Assert.False(CoreM.keyItemInv.HasKeyItem(Apple));
     }
 
     [Fact]
@@ -119,34 +105,32 @@ public class ScriptingTests : GameTest
         Assert.NotNull(Named("LeverUp"));
         Assert.Null(Named("LeverDown"));
         Named("LeverUp").transform.position = new Vector3(-5, 8, 0);
-        StandAt(-5, 6.8f, TopDownMovement.Facing.Up);
-        Press("Z");
-        Frames(3);
+        Use("LeverUp");
         Assert.True(lever.boolean_A);
         Assert.Null(Named("LeverUp"));
         Assert.Equal(new Vector3(-5, 8, 0), Named("LeverDown").transform.position);
         Assert.True(CoreM.saveSystem.runtimeData.bookContainer.MatchWithLogical("Lever", new BookLogical { boolean_A = true }));
 
-        Run("LeverOnlyB");
+        Use("LeverOnlyB");
         Assert.Equal((false, true), (lever.boolean_A, lever.boolean_B));
         Assert.Null(Named("LeverDown"));
-        Run("CopyLever");
+        Use("CopyLever");
         Assert.True(Book("LeverCopy").boolean_B);
 
         LocalBook counter = Book("Counter");
-        for (int i = 0; i < 4; i++) Run("CounterUp");
-        Run("CounterDown");
+        for (int i = 0; i < 4; i++) Use("CounterUp");
+        Use("CounterDown");
         Assert.Equal((3, -2), (counter.integer_1, counter.integer_2));
-        PlayComp.ExecuteChain(Named("CounterReset"));
+        Use("CounterReset");
         Assert.Equal(0, counter.integer_1);
-        Run("CounterAppend");
-        Run("CounterAppend");
+        Use("CounterAppend");
+        Use("CounterAppend");
         Assert.Equal("abab", counter.string_1);
-        Run("CounterName");
+        Use("CounterName");
         Assert.Equal("zz", counter.string_1);
 
-        Run("FarChange");
-        Run("FarChangeBooleans");
+        Use("FarChange");
+        Use("FarChangeBooleans");
         CoreM.saveSystem.runtimeData.bookContainer.GetBookBox("FarBook", out BookBox far);
         Assert.Equal((false, true, 5, "far"), (far.boolean_A, far.boolean_B, far.integer_1, far.string_1));
 
@@ -158,50 +142,54 @@ public class ScriptingTests : GameTest
     }
 
     [Fact]
-    public void GatesRunTheirMatchingSourceOrTheOther()
+    public void GatesReadTheBooksThePlayerChangesAndSayTheirVerdict()
     {
         NewGame();
-        LocalBook a = Book("ShrineBookA"), b = Book("ShrineBookB"), result = Book("ShrineResult");
-        string Verdict(string gate)
-        {
-            result.ChangeString_1("");
-            Run(gate);
-            return result.string_1;
-        }
+        string Verdict(string gate) => Use(gate) switch { null => "", string said when said.Contains(": yes.") => "yes", string said when said.Contains(": no.") => "no", string said => said };
 
         Assert.Equal("no", Verdict("BooleanGate"));
-        a.TurnOn("a");
+        Use("LeverUp");
+        Use("CopyLever");
         Assert.Equal("yes", Verdict("BooleanGate"));
 
         Assert.Equal(("no", "no"), (Verdict("IntegerGate"), Verdict("IntegerGatePost")));
-        a.ChangeInteger_1(3);
-        Assert.Equal(("yes", "yes"), (Verdict("IntegerGate"), Verdict("IntegerGatePost")));
-        a.ChangeInteger_1(5);
+        Use("CounterUp");
         Assert.Equal("", Verdict("IntegerGate"));
+        Use("CounterUp");
+        Use("CounterUp");
+        Assert.Equal(("yes", "yes"), (Verdict("IntegerGate"), Verdict("IntegerGatePost")));
 
-        a.ChangeInteger_1(3);
         Assert.Equal(("no", "yes"), (Verdict("MatchAllIntegers"), Verdict("MatchAnyInteger")));
-        b.ChangeInteger_1(3);
+        Use("ShrineDial");
         Assert.Equal("yes", Verdict("MatchAllIntegers"));
-        Assert.Equal("yes", Verdict("GlobalInteger"));
-        b.ChangeInteger_1(4);
-        Assert.Equal("no", Verdict("GlobalInteger"));
 
-        a.ChangeString_1("keyring");
+        Assert.Equal("no", Verdict("GlobalInteger"));
+        Use("CounterDown");
+        Assert.Equal("yes", Verdict("GlobalInteger"));
+
+        Assert.Equal(("no", "no", "no"), (Verdict("MatchString"), Verdict("MatchStringContains"), Verdict("MatchAnyString")));
+        Use("CounterAppend");
+        Assert.Equal(("yes", "yes", "yes"), (Verdict("MatchString"), Verdict("MatchStringContains"), Verdict("MatchAnyString")));
+        Use("CounterAppend");
         Assert.Equal(("no", "yes", "no"), (Verdict("MatchString"), Verdict("MatchStringContains"), Verdict("MatchAnyString")));
-        a.ChangeString_1("key");
-        b.ChangeString_1("apple");
-        Assert.Equal(("yes", "yes", "yes"), (Verdict("MatchString"), Verdict("MatchAnyString"), Verdict("CombineStrings")));
-        b.ChangeString_1("pear");
-        Assert.Equal("no", Verdict("CombineStrings"));
+        Use("CounterName");
+        Assert.Equal(("yes", "no"), (Verdict("MatchAnyString"), Verdict("CombineStrings")));
+        Use("AppleBasket");
+        Use("Scale", "Z", "Z");
+        Assert.Equal("yes", Verdict("CombineStrings"));
 
         Assert.Equal("no", Verdict("GlobalBoolShrineBookB"));
-        b.TurnOn("a");
-        Assert.Equal(("yes", "no"), (Verdict("GlobalBoolShrineBookB"), Verdict("GlobalBoolNeverWritten")));
+        Use("CallEventNow");
+        Assert.Equal("yes", Verdict("GlobalBoolShrineBookB"));
+        Use("CallEventOnPlay");
+        Assert.Equal("no", Verdict("GlobalBoolShrineBookB"));
+
+        Assert.Equal("no", Verdict("GlobalBoolFarBook"));
+        Use("FarChange");
+        Assert.Equal("yes", Verdict("GlobalBoolFarBook"));
+        Use("FarChangeBooleans");
+        Assert.Equal("no", Verdict("GlobalBoolFarBook"));
 
         Assert.Equal(("no", "yes"), (Verdict("CallSourceNow"), Verdict("CallSourceOnPlay")));
-        Run("CallEventNow");
-        Run("CallEventOnPlay");
-        Assert.Equal((true, true), (result.boolean_B, result.boolean_C));
     }
 }

@@ -93,5 +93,6 @@ public class StartTests : GameTest
         Assert.Equal("Map2", LoadedMap);
         Assert.Equal(new Vector3(-5, 1, 0), Player.transform.position);
         Assert.Equal(3, CoreM.keyItemInv.inventory.CountOf(Scenes.Items["Apple"]));
+        Assert.Contains("The puzzle room hums.", Shown("MessageBoxText"));
     }
 }
