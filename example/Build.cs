@@ -64,6 +64,8 @@ public static class Build
 
     public static void Wire(UnityEvent e, UnityAction call) => UnityEventTools.AddPersistentListener(e, call);
 
+    public static void Wire(UnityEvent e, UnityAction<string> call, string argument) => UnityEventTools.AddStringPersistentListener(e, call, argument);
+
     /// <summary>A LocalBook on g whose pages show by boolean A (the others off).</summary>
     public static LocalBook Book(GameObject g, params (GameObject page, bool a)[] pages)
     {

@@ -46,7 +46,7 @@ public static class Scenes
             t.textBox = Text<TextMeshPro>(name + "Text", g.transform);
             t.messages.AddRange(lines);
             t.delay = 0.03f;
-            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(t.onDone, util.LoadScene, next);
+            Wire(t.onDone, util.LoadScene, next);
         });
     }
 

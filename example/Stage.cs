@@ -93,7 +93,7 @@ public static class Stage
         rings.Add<OnPageEnable>(o => o.onEnabledSource = Source("GongSays", rings.transform, Say("The gong rings out.")));
         LocalBook gong = Book("Gong", s, (rings, true));
         GameObject stand = Interactable("GongStand", 4, 0, s);
-        GeneralEvent strike = stand.Add<GeneralEvent>(g => UnityEditor.Events.UnityEventTools.AddStringPersistentListener(g.onCallEvent, gong.TurnOn, "a"));
+        GeneralEvent strike = stand.Add<GeneralEvent>(g => Wire(g.onCallEvent, gong.TurnOn, "a"));
         stand.Add<CallEvent>(c => Wire(c.onEventCall, strike.CallEvent));
 
         GameObject plate = Obj("Plate", -2, -2, s);
