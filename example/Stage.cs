@@ -1,6 +1,6 @@
 // Map 2's stage corner, as a room holds its presentation components: a cutscene, a sparkle spawner,
 // pixel-perfect switches, a music box and a jukebox, timers, a gong, pressure plates and a watcher, and
-// animated props (sprite lists, an image list, a flip book read from a CSV, an NPC renderer, a copying shadow).
+// animated props (sprite lists, an image list, flip books read from CSVs, an NPC renderer, a copying shadow).
 using UnityEditor.U2D;
 using UnityEngine;
 using UnityEngine.U2D;
@@ -131,7 +131,7 @@ public static class Stage
         {
             p.mainRenerer = flag.Add<Image>();
             p.spriteList = new[] { Blank("banner_1"), Blank("banner_2"), Blank("banner_3") };
-            p.fps = 0.1f;
+            p.fps = 10f;
             p.playOnAwake = true;
             Wire(p.onPlayDone, banner.SwitchOnA);
         });
@@ -145,6 +145,14 @@ public static class Stage
         GameObject keeng = Obj("Keeng", 8, 2, s);
         keeng.Add<SpriteRenderer>();
         keeng.Add<PlayFlipBook>(p => { p.flipBookAnimation = idle; p.playOnAwake = true; Wire(p.onPlayDone, bowed.SwitchOnA); });
+
+        FlipBookAnimation splash = ScriptableObject.CreateInstance<FlipBookAnimation>();
+        splash.animationData = new TextAsset("\"Time\",\"Name\"\r\n\"6\",\"fountain_1.png\"\r\n\"6\",\"fountain_2.png\"\r\n");
+        splash.animationAtlas = Atlas("fountain", "fountain_1", "fountain_2");
+        splash.loops = true;
+        GameObject fountain = Obj("Fountain", 10, 2, s);
+        fountain.Add<SpriteRenderer>();
+        fountain.Add<PlayFlipBook>(p => { p.flipBookAnimation = splash; p.playOnAwake = true; });
 
         NpcData guideLooks = ScriptableObject.CreateInstance<NpcData>();
         guideLooks.idleUp = new[] { Blank("guide_up") };

@@ -167,15 +167,18 @@ public class PresentationTests : GameTest
         Assert.Equal(("keengidle2", true), (SpriteOf("Keeng").name, Book("KeengBook").boolean_A));
 
         var torch = new List<string>();
+        var fountain = new List<string>();
         for (int i = 0; i < 48; i++)
         {
             Frames(1);
             torch.Add(SpriteOf("Torch").name);
+            fountain.Add(SpriteOf("Fountain").name);
             Assert.Same(SpriteOf("Torch"), SpriteOf("TorchShadow"));
         }
         string[] runs = torch.Where((s, i) => i == 0 || torch[i - 1] != s).ToArray();
         Assert.Equal(new[] { "torch_1", "torch_2" }, runs.Distinct().OrderBy(n => n));
         Assert.InRange(runs.Length, 4, 5);
+        Assert.Equal(new[] { "fountain_1", "fountain_2" }, fountain.Distinct().OrderBy(n => n));
         Named("Torch").transform.localScale = new Vector3(2, 2, 1);
         Frames(1);
         Assert.Equal(new Vector3(2, 2, 1), Named("TorchShadow").transform.localScale);

@@ -60,11 +60,11 @@ public class FlipBookAnimation : ScriptableObject
     public Sprite GetFrameSprite(int frame)
     {
         Debug.Log(animationAtlas.spriteCount);
-        Debug.Log(animationAtlas.GetSprite("keengidle1").name);
+        Debug.Log(animationAtlas.GetSprite("keengidle1")?.name);
 
         Debug.Log("keengidle1?" + frames[frame].name + "?");
         Debug.Log("keengidle1".Equals(frames[frame].name));
-        Debug.Log(animationAtlas.GetSprite(frames[frame].name).name);
+        Debug.Log(animationAtlas.GetSprite(frames[frame].name)?.name);
         return animationAtlas.GetSprite(frames[frame].name);
     }
 

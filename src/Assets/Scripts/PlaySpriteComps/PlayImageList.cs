@@ -30,7 +30,7 @@ public class PlayImageList : MonoBehaviour
     {
         if(isPlaying)
         {
-            animTimer -= (1 / fps) * Time.deltaTime;
+            animTimer -= fps * Time.deltaTime;
             if(animTimer < 0)
             {
                 animTimer = 1;
