@@ -132,23 +132,23 @@ public class MoveRelative : PlayComp
 			this.relativeMoved = false;
 		}
 		this.timer -= 1f / this.duration * Time.deltaTime;
-		Vector3 zero = Vector3.zero;
+		Vector3 nextPos = Vector3.zero;
 		switch (this.moveDirection)
 		{
 		case TopDownMovement.Facing.Up:
-			zero = Vector3.Lerp(this.startPos, this.startPos + Vector3.up * this.maxDisplace, 1f - this.timer);
+			nextPos = Vector3.Lerp(this.startPos, this.startPos + Vector3.up * this.maxDisplace, 1f - this.timer);
 			break;
 		case TopDownMovement.Facing.Right:
-			zero = Vector3.Lerp(this.startPos, this.startPos + Vector3.right * this.maxDisplace, 1f - this.timer);
+			nextPos = Vector3.Lerp(this.startPos, this.startPos + Vector3.right * this.maxDisplace, 1f - this.timer);
 			break;
 		case TopDownMovement.Facing.Down:
-			zero = Vector3.Lerp(this.startPos, this.startPos + Vector3.down * this.maxDisplace, 1f - this.timer);
+			nextPos = Vector3.Lerp(this.startPos, this.startPos + Vector3.down * this.maxDisplace, 1f - this.timer);
 			break;
 		case TopDownMovement.Facing.Left:
-			zero = Vector3.Lerp(this.startPos, this.startPos + Vector3.left * this.maxDisplace, 1f - this.timer);
+			nextPos = Vector3.Lerp(this.startPos, this.startPos + Vector3.left * this.maxDisplace, 1f - this.timer);
 			break;
 		}
-		this.transformToMove.position = zero;
+		this.transformToMove.position = nextPos;
 		if (this.timer < 0f)
 		{
 			this.connectBus.EnableClearFlag();
@@ -261,37 +261,37 @@ public class SpawnItem : PlayComp
 
 	public override void Play()
 	{
-		GameObject original = Resources.Load<GameObject>("worldobjects/instance_pickup_item");
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original, this.position, Quaternion.identity);
-		ChangeKeyItems componentInChildren = gameObject.GetComponentInChildren<ChangeKeyItems>();
-		componentInChildren.keyItemToChange = this.item;
+		GameObject pickupPrefab = Resources.Load<GameObject>("worldobjects/instance_pickup_item");
+		GameObject pickup = UnityEngine.Object.Instantiate<GameObject>(pickupPrefab, this.position, Quaternion.identity);
+		ChangeKeyItems changeKeyItems = pickup.GetComponentInChildren<ChangeKeyItems>();
+		changeKeyItems.keyItemToChange = this.item;
 		if (this.nonRelative)
 		{
-			gameObject.transform.position = this.position;
+			pickup.transform.position = this.position;
 		}
 		else
 		{
-			gameObject.transform.position = base.transform.position + this.position;
+			pickup.transform.position = base.transform.position + this.position;
 		}
 		if (this.infrontOfplayer)
 		{
 			switch (CoreM.player.facing)
 			{
 			case TopDownMovement.Facing.Up:
-				gameObject.transform.position = base.transform.position + Vector3.up * 0.1f;
+				pickup.transform.position = base.transform.position + Vector3.up * 0.1f;
 				break;
 			case TopDownMovement.Facing.Right:
-				gameObject.transform.position = base.transform.position + Vector3.right * 0.1f;
+				pickup.transform.position = base.transform.position + Vector3.right * 0.1f;
 				break;
 			case TopDownMovement.Facing.Down:
-				gameObject.transform.position = base.transform.position + Vector3.down * 0.1f;
+				pickup.transform.position = base.transform.position + Vector3.down * 0.1f;
 				break;
 			case TopDownMovement.Facing.Left:
-				gameObject.transform.position = base.transform.position + Vector3.left * 0.1f;
+				pickup.transform.position = base.transform.position + Vector3.left * 0.1f;
 				break;
 			}
 		}
-		gameObject.transform.SetParent(CoreM.roomManager.currentRoom.transform);
+		pickup.transform.SetParent(CoreM.roomManager.currentRoom.transform);
 	}
 
 	public ItemScriptable item;
@@ -740,8 +740,8 @@ public class Room : MonoBehaviour
 	public void UpdateCameraBounds()
 	{
 		this.virtCam = base.GetComponentInChildren<CinemachineVirtualCamera>();
-		PolygonCollider2D component = base.GetComponentInChildren<PolygonCollider2D>();
-		component.transform.position = Vector3.zero;
+		PolygonCollider2D boundingShape = base.GetComponentInChildren<PolygonCollider2D>();
+		boundingShape.transform.position = Vector3.zero;
 		CinemachineConfiner cinemachineConfiner = this.virtCam.GetComponent<CinemachineConfiner>();
 		Vector2[] points = new Vector2[]
 		{
@@ -750,8 +750,8 @@ public class Room : MonoBehaviour
 			new Vector2(this.CamRight, this.CamDown),
 			new Vector2(this.CamLeft, this.CamDown)
 		};
-		component.points = points;
-		cinemachineConfiner.m_BoundingShape2D = component;
+		boundingShape.points = points;
+		cinemachineConfiner.m_BoundingShape2D = boundingShape;
 		cinemachineConfiner.InvalidatePathCache();
 	}
 
@@ -1065,12 +1065,12 @@ public class BookContainer
 		return this.dict.ContainsKey(_accessKey);
 	}
 
-	public bool GetBookBox(string _accessKey, out BookBox llb)
+	public bool GetBookBox(string _accessKey, out BookBox bookBox)
 	{
-		llb = null;
+		bookBox = null;
 		if (this.dict.ContainsKey(_accessKey))
 		{
-			llb = this.dict[_accessKey];
+			bookBox = this.dict[_accessKey];
 			return true;
 		}
 		return false;

@@ -281,24 +281,24 @@ public class MoveRelativeEvent : EventType
             relativeMoved = false;
         }
         timer -= ((1.0f / duration) * Time.deltaTime);
-        Vector3 vector = Vector3.zero;
+        Vector3 nextPos = Vector3.zero;
         switch (moveDirection)
         {
             case TopDownMovement.Facing.Down:
-                vector = Vector3.Lerp(startPos, startPos + Vector3.down * maxDisplace, (1-timer));
+                nextPos = Vector3.Lerp(startPos, startPos + Vector3.down * maxDisplace, (1-timer));
                 break;
             case TopDownMovement.Facing.Up:
-                vector = Vector3.Lerp(startPos, startPos + Vector3.up * maxDisplace, (1 - timer));
+                nextPos = Vector3.Lerp(startPos, startPos + Vector3.up * maxDisplace, (1 - timer));
                 break;
             case TopDownMovement.Facing.Left:
-                vector = Vector3.Lerp(startPos, startPos + Vector3.left * maxDisplace, (1 - timer));
+                nextPos = Vector3.Lerp(startPos, startPos + Vector3.left * maxDisplace, (1 - timer));
                 break;
             case TopDownMovement.Facing.Right:
-                vector = Vector3.Lerp(startPos, startPos + Vector3.right * maxDisplace, (1 - timer));
+                nextPos = Vector3.Lerp(startPos, startPos + Vector3.right * maxDisplace, (1 - timer));
                 break;
         }
 
-        moveTransform.position = vector;
+        moveTransform.position = nextPos;
 
         if (timer < 0)
         {

@@ -30,9 +30,8 @@ public class ItemManager : MonoBehaviour
 
     public bool HasKeyItem(ItemScriptable keyItem)
     {
-        int muddyEmpty = -1;
-        bool has = inventory.HasItem(keyItem, out muddyEmpty);
-        return has;
+        int index = -1;
+        return inventory.HasItem(keyItem, out index);
     }
 
     public void RemoveItem(ItemScriptable keyItem)

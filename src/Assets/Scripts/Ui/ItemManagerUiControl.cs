@@ -120,14 +120,14 @@ public class ItemManagerUiControl : MenuUI
                             currentOptionsChoice = 0;
 
                             menuState = 1;
-                            UpdateOptions_1();
+                            UpdateUseDropOptions();
                         }
                         else if (menuState == 2)
                         {
                             currentOptionsChoice = 0;
 
                             menuState = 3;
-                            UpdateOptions_2();
+                            UpdatePickOptions();
                         }
                     }
                 }
@@ -293,11 +293,11 @@ public class ItemManagerUiControl : MenuUI
             currentOptionsChoice += changeN;
             currentOptionsChoice = Mathf.Clamp(currentOptionsChoice, 0, 1);
 
-            UpdateOptions_1();
+            UpdateUseDropOptions();
         }
     }
 
-    public void UpdateOptions_1()
+    public void UpdateUseDropOptions()
     {
         options_menu.gameObject.SetActive(true);
         StringBuilder VInfoText = new StringBuilder();
@@ -346,7 +346,7 @@ public class ItemManagerUiControl : MenuUI
         options_text.text = VInfoText.ToString();
     }
 
-    public void UpdateOptions_2()
+    public void UpdatePickOptions()
     {
         options_menu.gameObject.SetActive(true);
         StringBuilder VInfoText = new StringBuilder();

@@ -30,11 +30,9 @@ public class MessageControl : MonoBehaviour
         messageOutput = new StringBuilder();
         typeIndex = 0;
 
-        string finalMessage = message;
-
-        finalMessage = FamilyFriendlify(message); ;
+        string finalMessage = FamilyFriendlify(message);
         typing = true;
-        string final_name = finalMessage;
+        string textToType = finalMessage;
         if (displayName != null && !displayName.Equals("###") && !displayName.Equals(string.Empty))
         {
             textbox.nameDisplay.text = displayName;
@@ -42,9 +40,9 @@ public class MessageControl : MonoBehaviour
         else
         {
             textbox.nameDisplay.text = string.Empty;
-            final_name = string.Format("<font={0}{1}{2}>({3}{4})", "\"", "Sanchezregular SDF", "\"", finalMessage, "</font>");
+            textToType = string.Format("<font={0}{1}{2}>({3}{4})", "\"", "Sanchezregular SDF", "\"", finalMessage, "</font>");
         }
-        messageToType = final_name.ToCharArray();
+        messageToType = textToType.ToCharArray();
         NextLetter();
 
         inMessage = true;
