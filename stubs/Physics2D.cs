@@ -43,12 +43,6 @@ namespace UnityEngine
         internal ContactPoint2D contact;
         public Collider2D collider { get; internal set; }
         public ContactPoint2D GetContact(int index) => contact;
-        public int GetContacts(ContactPoint2D[] contacts)
-        {
-            if (contacts.Length == 0) return 0;
-            contacts[0] = contact;
-            return 1;
-        }
     }
 
     internal struct Box

@@ -1055,8 +1055,7 @@ public class BookContainer
 		this.bookBox = new List<BookBox>();
 		foreach (KeyValuePair<string, BookBox> keyValuePair in this.dict)
 		{
-			BookBox value = keyValuePair.Value;
-			this.bookBox.Add(value);
+			this.bookBox.Add(keyValuePair.Value);
 		}
 	}
 

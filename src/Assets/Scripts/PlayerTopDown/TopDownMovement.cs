@@ -246,8 +246,7 @@ public class TopDownMovement : MonoBehaviour
     
     public void UpdateWalkAnimation()
     {
-        float animFps = runFps;
-        animationTimer -= ((1 / animFps) * Time.deltaTime);
+        animationTimer -= ((1 / runFps) * Time.deltaTime);
         if(animationTimer < 0)
         {
             curAnimIndex++;
@@ -348,13 +347,12 @@ public class TopDownMovement : MonoBehaviour
         
         if(controlState == ControlState.FreeForm)
         {
-            float speed = runSpeed;
             Vector2 finalVelocity = velocity;
             if(velocity.magnitude > 1)
             {
                 finalVelocity.Normalize();
             }
-            rbody.MovePosition(rbody.position + (finalVelocity * speed) * Time.fixedDeltaTime);
+            rbody.MovePosition(rbody.position + (finalVelocity * runSpeed) * Time.fixedDeltaTime);
 
             interactionQuery = Physics2D.OverlapCollider(interactionBox, interactionFilter, interactionAllot);
         }
@@ -372,9 +370,6 @@ public class TopDownMovement : MonoBehaviour
     {
         if(collision.collider.CompareTag("room"))
         {
-            Vector3 myPosition = transform.position;
-            ContactPoint2D[] cPoints = new ContactPoint2D[5];
-            int pointCount = collision.GetContacts(cPoints);
             Vector2 normalDirection = collision.GetContact(0).normal;
             CoreM.audioEngine.PlaySystemSound("area_c");
             if(normalDirection.y < 0)

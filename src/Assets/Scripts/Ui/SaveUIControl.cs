@@ -46,9 +46,9 @@ public class SaveUIControl : MenuUI
                     //Wait Event//
                     CoreM.eventBus.EnableClearFlag();
                     EventCreator.CreateWaitTimeEvent(0.45f);
-                    EventCreator.CreateCallEvent(new UnityAction(ShowSaveSuccessful));
+                    EventCreator.CreateCallEvent(ShowSaveSuccessful);
                     EventCreator.CreateWaitTimeEvent(0.30f);
-                    EventCreator.CreateCallEvent(new UnityAction(uiHudControl.LeaveSubMenu));
+                    EventCreator.CreateCallEvent(uiHudControl.LeaveSubMenu);
                 }
 
             }

@@ -61,8 +61,8 @@ public class LaserPuzzleBrain : MonoBehaviour
             }
 
             int index = start.x + start.y * puzzleGrid.width;
-            float createY = (float)puzzleGrid.height - (float)start.y + transform.position.y;
-            float createX = (float)transform.position.x + (float)start.x;
+            float createY = puzzleGrid.height - start.y + transform.position.y;
+            float createX = transform.position.x + start.x;
 
             switch (puzzleGrid.grid[index])
             {

@@ -84,8 +84,7 @@ public class Reddling_1 : MonoBehaviour
     }
     public void UpdateWalkAnimation()
     {
-        float timing = walkFps;
-        animationTimer -= (1f / timing) * Time.deltaTime;
+        animationTimer -= (1f / walkFps) * Time.deltaTime;
         if (animationTimer < 0)
         {
             curAnimIndex += 1;
@@ -123,7 +122,7 @@ public class Reddling_1 : MonoBehaviour
             return;
         }
 
-        velocity = (Vector2)(topDownControl.transform.position - transform.position);
+        velocity = topDownControl.transform.position - transform.position;
         velocity.Normalize();
 
         if (Mathf.Abs(velocity.y) > Mathf.Abs(velocity.x))
@@ -166,7 +165,7 @@ public class Reddling_1 : MonoBehaviour
     {
         if (collision.CompareTag("handattack") && !stunned)
         {
-            stunVelocity = (Vector2)(topDownControl.transform.position - transform.position);
+            stunVelocity = topDownControl.transform.position - transform.position;
             stunVelocity.Normalize();
             stunVelocity.x *= -15f;
             stunVelocity.y *= -15f;
