@@ -9,7 +9,7 @@ public class Custom_preloader : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        dataPath = System.IO.Path.Combine(Application.persistentDataPath, "15654689GameSAVE000.txt");
+        dataPath = System.IO.Path.Combine(Application.persistentDataPath, SaveSystem.GAMESAVEPATH);
         if(System.IO.File.Exists(dataPath))
         {
             SceneManager.LoadScene("GameCore");

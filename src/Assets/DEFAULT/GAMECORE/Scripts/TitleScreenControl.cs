@@ -31,7 +31,7 @@ public class TitleScreenControl : MonoBehaviour
         loadCameraCanvas = GameObject.FindGameObjectWithTag("loadcamera").transform.GetChild(0).gameObject;
         audioEngine = FindObjectOfType<AudioEngine>();
 
-        dataPath = Path.Combine(Application.persistentDataPath, "15654689GameSAVE000.txt");
+        dataPath = Path.Combine(Application.persistentDataPath, SaveSystem.GAMESAVEPATH);
         if (File.Exists(dataPath))
         {
             hasSave = true;
@@ -143,7 +143,7 @@ public class TitleScreenControl : MonoBehaviour
                 {
                     PlayerPrefs.DeleteKey("SAVED");
                 }
-                dataPath = Path.Combine(Application.persistentDataPath, "15654689GameSAVE000.txt");
+                dataPath = Path.Combine(Application.persistentDataPath, SaveSystem.GAMESAVEPATH);
                 File.Delete(dataPath);
 
                 loadCameraCanvas.SetActive(true);
