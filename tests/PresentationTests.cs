@@ -59,7 +59,7 @@ public class PresentationTests : GameTest
         for (int i = 0; i < 400 && LoadedMap != "Map2"; i++) { Keys("RightArrow"); quietest = Mathf.Min(quietest, music.volume); }
         for (int i = 0; i < 60; i++) { Frames(1); quietest = Mathf.Min(quietest, music.volume); }
         Assert.True(quietest < 0.1f);
-        Assert.Equal(("Puzzle Theme", 0.4f), (music.clip.name, music.volume));
+        Assert.Equal(("Puzzle Theme", 0.4f, true), (music.clip.name, music.volume, music.loop));
         Dismiss();
 
         Approach("MusicBox");
@@ -68,6 +68,7 @@ public class PresentationTests : GameTest
         for (int i = 0; i < 60 && music.clip.name != "Stage Theme"; i++) { Frames(1); if (!music.isPlaying) held++; }
         Assert.InRange(held, 44, 50);
         Assert.True(music.isPlaying);
+        Assert.False(music.loop);
         Dismiss();
 
         var warnings = new List<string>();
@@ -87,6 +88,7 @@ public class PresentationTests : GameTest
         Frames(70);
         Assert.Equal((false, 0f), (track.isPlaying, Mathf.Max(0, track.volume)));
         Use("Unhush");
+        Assert.True(track.isPlaying && track.volume < 1f);
         Frames(70);
         Assert.True(track.isPlaying && track.volume >= 1f);
         Approach("JukeboxPlaying");

@@ -320,6 +320,7 @@ public static class EventCreator
         ChangeMusicEvent e = new ChangeMusicEvent();
         e.CutTime = cutTime;
         e.songToPlay = audioClipe;
+        e.loop = true;
         e.Init(eb);
     }
 

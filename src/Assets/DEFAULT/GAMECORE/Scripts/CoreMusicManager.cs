@@ -15,6 +15,7 @@ public class CoreMusicManager : MonoBehaviour
     }
     IEnumerator ReturnVolumeRoutine()
     {
+        coreSource.UnPause();
         float val = 0;
         while (val < 1)
         {
@@ -22,7 +23,6 @@ public class CoreMusicManager : MonoBehaviour
             coreSource.volume = val;
             yield return new WaitForEndOfFrame();
         }
-        coreSource.UnPause();
     }
     public void LowerVolume()
     {

@@ -21,8 +21,6 @@ public class ChangeMusicEvent : EventType
             eb = CoreM.eventBus.coreEventBus;
         }
 
-        loop = true;
-
         if(CutTime > 0.05f && CoreM.audioEngine.MusicIsPlaying)
         {
             processType = 2;
