@@ -45,6 +45,8 @@ public static class Maps
             c.messages.Add("Mind the Reddling.");
         });
 
+        Interactable("Hermit", 4, -4, t, Say("", "Hermit"));
+
         GameObject elder = Interactable("Elder", -2, -2, t);
         elder.Add<TreeDialogue>(d =>
         {
@@ -81,7 +83,7 @@ public static class Maps
         crate.Add<SpriteRenderer>(r => r.sprite = Blank("crate"));
         crate.Add<Rigidbody2D>(b => b.drag = 8f);
         crate.Add<BoxCollider2D>();
-        PushFromPlayer push = crate.Add<PushFromPlayer>();
+        PushFromPlayer push = crate.Add<PushFromPlayer>(p => p.power = 10f);
         crate.Add<OnHitWithHand>(h => { h.soundClip = "punch"; Wire(h.onHitWithHand, push.ApplyPush); });
 
         GameObject tree = Obj("AppleTree", 6, 2, t);

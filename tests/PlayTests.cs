@@ -92,7 +92,7 @@ public class PlayTests : GameTest
         StandAt(-7, 1.6f, TopDownMovement.Facing.Right);
         Press("X");
         Frames(30);
-        Assert.True(Named("Crate").transform.position.x > -5.5f);
+        Assert.InRange(Named("Crate").transform.position.x, -4.8f, -4.6f);
 
         Vector3 ball = Named("Ball").transform.position;
         StandAt(9, -2.4f, TopDownMovement.Facing.Right);
@@ -130,6 +130,11 @@ public class PlayTests : GameTest
         Assert.StartsWith("<font=\"Sanchezregular SDF\">(M", Shown("MessageBoxText"));
         Dismiss();
         Assert.False(MessageShown);
+        Approach("Hermit");
+        Press("Z");
+        Assert.True(MessageShown);
+        Assert.Equal(("<align=left>Hermit</align>", ""), (Shown("MessageBoxName"), Shown("MessageBoxText")));
+        Dismiss();
         Assert.Equal("Oh geez, it went away. freaking poopy", CoreM.messageControl.FamilyFriendlify("Damn, it died. fucking shit"));
     }
 

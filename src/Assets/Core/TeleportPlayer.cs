@@ -17,8 +17,8 @@ public class PushFromPlayer : MonoBehaviour
 	{
 		this.stunVelocity = CoreM.player.transform.position - base.transform.position;
 		this.stunVelocity.Normalize();
-		this.stunVelocity.x = this.stunVelocity.x * -15f;
-		this.stunVelocity.y = this.stunVelocity.y * -15f;
+		this.stunVelocity.x = this.stunVelocity.x * -this.power;
+		this.stunVelocity.y = this.stunVelocity.y * -this.power;
 		this.rbody.AddForce(this.stunVelocity, ForceMode2D.Impulse);
 	}
 

@@ -43,7 +43,14 @@ public class MessageControl : MonoBehaviour
             textToType = string.Format("<font={0}{1}{2}>({3}{4})", "\"", "Sanchezregular SDF", "\"", finalMessage, "</font>");
         }
         messageToType = textToType.ToCharArray();
-        NextLetter();
+        if (messageToType.Length > 0)
+        {
+            NextLetter();
+        }
+        else
+        {
+            CompleteMessage();
+        }
 
         inMessage = true;
         textbox.gameObject.SetActive(true);
