@@ -33,6 +33,7 @@ public static class Build
         var tex = new Texture2D(size, size);
         for (int x = 0; x < size; x++)
             for (int y = 0; y < size; y++) tex.SetPixel(x, y, Color.white);
+        tex.Apply();
         Sprite s = Sprite.Create(tex, new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f), 16f);
         s.name = name;
         return s;

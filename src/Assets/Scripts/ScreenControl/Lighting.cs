@@ -139,7 +139,7 @@ public class Lighting : MonoBehaviour
                     pixel.b *= sr.color.b;
                     pixel.a *= sr.color.a;
                     
-                    if ( pixel.a > 0.01f )
+                    if ( pixel.a > 0.01f && (int)start.x + x < 480 && (int)start.y - y >= 0 && (int)start.y - y < 352 )
                         lights_texture.SetPixel( (int)start.x + x , (int)start.y - y, pixel);
                 }
             }
@@ -178,7 +178,7 @@ public class Lighting : MonoBehaviour
                     pixel.b = 0;
 
 
-                    if ( pixel.a > Ambient.a )
+                    if ( pixel.a > Ambient.a && (int)start.x + x < 480 && (int)start.y - y >= 0 && (int)start.y - y < 352 )
                         ambient_texture.SetPixel((int)start.x + x, (int)start.y - y, pixel);
                 }
             }
